@@ -1,0 +1,13 @@
+/*
+ * Asks MainController to load the Game scene when this object starts.
+ */
+using UnityEngine;
+
+public class BootController : BaseController
+{
+    void Start()
+    {
+        this.MainController.LoadScene("Game");
+    }
+
+}

@@ -1,0 +1,8 @@
+using UnityEngine;
+
+public class NestData
+{
+    public int NestId;
+    public bool IsUnlock;
+    public float CurrentValue;
+}
