@@ -12,6 +12,7 @@ using System.Collections.Generic;
 using Pathfinding;
 using Spine.Unity;
 using UnityEngine;
+using Random = UnityEngine.Random;
 
 public class Ant : BaseController
 {

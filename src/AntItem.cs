@@ -223,7 +223,7 @@ public class AntItem : BaseController
         NameText.text = antInfo.Name;
 
         IconBlack.sprite = antInfo.Icon;
-        ButtonUnlockByMoney.GetComponentInChildren<Text>().text = "$" + NumberFormatter.MinifyFormatSix(antInfo.PriceBuyBase, true);
+        ButtonUnlockByMoney.GetComponentInChildren<Text>(true).text = "$" + NumberFormatter.MinifyFormatSix(antInfo.PriceBuyBase, true);
 
         UpdateProgress();
         UpdatePriceText();

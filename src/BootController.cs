@@ -7,7 +7,7 @@ public class BootController : BaseController
 {
     void Start()
     {
-        this.MainController.LoadScene("Game");
+        MainController.LoadScene("Game");
     }
 
 }

@@ -42,7 +42,7 @@ public class ButtonBuyAnt : BaseController
     {
         SetActive();
         MainIcon.sprite = mainIcon;
-        if (type == ESpendType.Buy)
+        if (type == ESpendType.BUY)
         {
             SubIcon.sprite = Resources.Load<Sprite>("Images/GameplayUI/PlusIcon");
             MainIcon.color = isUnlockNewAnt ? new Color(0, 0, 0, 0.7f) : Color.white;

@@ -147,6 +147,7 @@ public class Food : BaseController
     {
         SpriteRenderer sprite = GetComponent<SpriteRenderer>();
         sprite.color = new Color(0, 0, 0, 0);
+        _seqAppear = DOTween.Sequence();
 
         _seqAppear.Append(sprite.DOFade(0.5f, 2).SetEase(Ease.InCubic));
 

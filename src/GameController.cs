@@ -64,8 +64,10 @@ public class GameController : BaseController
         Gem = DataManager.Instance.SavegameData.Gem;
 
         MainController.GameUIController.UpdateMoney();
+        MainController.GameUIController.UpdateGem();
         StartGame();
         StartCoroutine(GetOfflineEarning());
+        MainController.AdController.LoadBannerBotWhenLoadSceneGameDone();
     }
 
     void Update()
@@ -235,6 +237,7 @@ public class GameController : BaseController
 
     private void HandleWhenUpdateGem()
     {
+        MainController.GameUIController.UpdateGem();
         if (MainController.PopupController._popupShop != null && MainController.PopupController._popupShop.gameObject.activeSelf)
         {
             MainController.PopupController.PopupShop.RefreshInfo();

@@ -28,7 +28,7 @@ public class MapManager : BaseController
     {
         MainController.MapManager = this;
         CurrentLandId = DataManager.Instance.SavegameData.HighestLandId;
-        CurrentLandData = this.MainController.DataController.m_LandData[CurrentLandId];
+        CurrentLandData = MainController.DataController.m_LandData[CurrentLandId];
         CurrentLand = DataManager.Instance.GetLandParam(CurrentLandId);
         CloudChangeLand.gameObject.SetActive(true);
     }
@@ -106,14 +106,14 @@ public class MapManager : BaseController
         _shadowObject.transform.SetParent(FoodParent.transform);
         _shadowObject.transform.position = new Vector3(_shadowObject.transform.position.x, _shadowObject.transform.position.y, 21f);
         var shadow = _shadowObject.GetComponent<Food>();
-        shadow.Init(isFoodMain: false, isShadow: true);
+        shadow.Init(isAnimationAppear: false, isShadow: true);
 
         IsFoodLoading = false;
         var foodObject = Instantiate(foodPrefab);
         foodObject.transform.SetParent(FoodParent.transform);
         foodObject.transform.position = new Vector3(foodObject.transform.position.x, foodObject.transform.position.y, 20f);
         var food = foodObject.GetComponent<Food>();
-        food.Init(isFoodMain: true, isShadow: false);
+        food.Init(isAnimationAppear: true, isShadow: false);
     }
 
     public void DestroyShadow()
@@ -154,7 +154,7 @@ public class MapManager : BaseController
             FoodObject.transform.SetParent(FoodParent.transform);
             FoodObject.transform.position = new Vector3(FoodObject.transform.position.x, FoodObject.transform.position.y, 20f);
             var food = FoodObject.GetComponent<Food>();
-            food.Init(isFoodMain: false, isShadow: false);
+            food.Init(isAnimationAppear: false, isShadow: false);
             CurrentLandData.CurrentStateFood = stateTemp;
         }
     }
@@ -280,7 +280,7 @@ public class MapManager : BaseController
 
         CloudChangeLand.Run();
         CurrentLandId = landId;
-        CurrentLandData = this.MainController.DataController.m_LandData[CurrentLandId];
+        CurrentLandData = MainController.DataController.m_LandData[CurrentLandId];
         CurrentLand = DataManager.Instance.GetLandParam(CurrentLandId);
         StartCoroutine(LoadNewLand(landId));
     }

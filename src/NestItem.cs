@@ -63,12 +63,12 @@ public class NestItem : BaseController
             if (_nestParam.LevelUnlock <= DataManager.Instance.SavegameData.Level)
             {
                 UnlockButton.interactable = true;
-                UnlockButton.transform.GetComponentInChildren<Text>().text = "$" + NumberFormatter.MinifyFormatSix(_nestParam.PriceUnlock, true);
+                UnlockButton.transform.GetComponentInChildren<Text>(true).text = "$" + NumberFormatter.MinifyFormatSix(_nestParam.PriceUnlock, true);
             }
             else
             {
                 UnlockButton.interactable = false;
-                UnlockButton.transform.GetComponentInChildren<Text>().text = "Level " + _nestParam.LevelUnlock;
+                UnlockButton.transform.GetComponentInChildren<Text>(true).text = "Level " + _nestParam.LevelUnlock;
             }
         }
     }

@@ -133,8 +133,8 @@ public class PopupBoosterTransport : BasePopup
                 TitleText.text = "Booster Speed";
                 DescText.text = "Yay! you catch Speed X2";
                 ValueText.text = "x2 Speed in " + (_booster.ValueBase * BaseController.MainController.GameController.EliteRate()) +" minute" ;
-                ButtonCollect.GetComponentInChildren<Text>().text = (_booster.ValueBase * BaseController.MainController.GameController.EliteRate()) + " minute";
-                ButtonCollectX2.GetComponentInChildren<Text>().text = (_booster.ValueDouble * BaseController.MainController.GameController.EliteRate())  + " minute";
+                ButtonCollect.GetComponentInChildren<Text>(true).text = (_booster.ValueBase * BaseController.MainController.GameController.EliteRate()) + " minute";
+                ButtonCollectX2.GetComponentInChildren<Text>(true).text = (_booster.ValueDouble * BaseController.MainController.GameController.EliteRate())  + " minute";
                 if (BaseController.MainController.BoosterManager.IsBoosterActiveFirstTime) {
                     ButtonCollectX2.gameObject.SetActive(false);
                 }
@@ -143,19 +143,19 @@ public class PopupBoosterTransport : BasePopup
                 TitleText.text = "Booster Profit";
                 DescText.text = "Yay! you catch Profit X2";
                 ValueText.text = "x2 Profit in " + (_booster.ValueBase * BaseController.MainController.GameController.EliteRate()) + " minute";
-                ButtonCollect.GetComponentInChildren<Text>().text = (_booster.ValueBase * BaseController.MainController.GameController.EliteRate()) + " minute";
-                ButtonCollectX2.GetComponentInChildren<Text>().text = (_booster.ValueDouble * BaseController.MainController.GameController.EliteRate()) + " minute";
+                ButtonCollect.GetComponentInChildren<Text>(true).text = (_booster.ValueBase * BaseController.MainController.GameController.EliteRate()) + " minute";
+                ButtonCollectX2.GetComponentInChildren<Text>(true).text = (_booster.ValueDouble * BaseController.MainController.GameController.EliteRate()) + " minute";
                 break;
             case EBoosterType.MONEY:
                 TitleText.text = "Money Instant";
                 DescText.text = "Yay! you got money";
                 ValueText.text = "$" + NumberFormatter.MinifyFormat(BaseController.MainController.MapManager.MoneyRewardBase(), true);
-                ButtonCollect.GetComponentInChildren<Text>().text = "Collect";
-                ButtonCollectX2.GetComponentInChildren<Text>().text = "Collect x3";
+                ButtonCollect.GetComponentInChildren<Text>(true).text = "Collect";
+                ButtonCollectX2.GetComponentInChildren<Text>(true).text = "Collect x3";
                 if (DataManager.Instance.SavegameData.IsElite)
                 {
-                    ButtonCollect.transform.GetComponentInChildren<Text>().text = "Collect x" + BaseController.MainController.GameController.EliteRate();
-                    ButtonCollectX2.transform.GetComponentInChildren<Text>().text = "Collect x" + (3 * BaseController.MainController.GameController.EliteRate());
+                    ButtonCollect.transform.GetComponentInChildren<Text>(true).text = "Collect x" + BaseController.MainController.GameController.EliteRate();
+                    ButtonCollectX2.transform.GetComponentInChildren<Text>(true).text = "Collect x" + (3 * BaseController.MainController.GameController.EliteRate());
                 }
                 break;
             case EBoosterType.GEM:
@@ -163,12 +163,12 @@ public class PopupBoosterTransport : BasePopup
                 TitleText.text = "Gem!";
                 DescText.text = "Yay! you got Gem";
                 ValueText.text = string.Empty + _gemRandom + " gem";
-                ButtonCollect.GetComponentInChildren<Text>().text = "Collect";
-                ButtonCollectX2.GetComponentInChildren<Text>().text = "Collect x2";
+                ButtonCollect.GetComponentInChildren<Text>(true).text = "Collect";
+                ButtonCollectX2.GetComponentInChildren<Text>(true).text = "Collect x2";
                 if (DataManager.Instance.SavegameData.IsElite)
                 {
-                    ButtonCollect.transform.GetComponentInChildren<Text>().text = "Collect x" + BaseController.MainController.GameController.EliteRate();
-                    ButtonCollectX2.transform.GetComponentInChildren<Text>().text = "Collect x" + (2 * BaseController.MainController.GameController.EliteRate());
+                    ButtonCollect.transform.GetComponentInChildren<Text>(true).text = "Collect x" + BaseController.MainController.GameController.EliteRate();
+                    ButtonCollectX2.transform.GetComponentInChildren<Text>(true).text = "Collect x" + (2 * BaseController.MainController.GameController.EliteRate());
                 }
                 break;
             default:

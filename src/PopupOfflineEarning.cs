@@ -88,8 +88,8 @@ public class PopupOfflineEarning : BasePopup
 
         if (DataManager.Instance.SavegameData.IsElite)
         {
-            ButtonCollect.transform.GetComponentInChildren<Text>().text = "Collect x" + BaseController.MainController.GameController.EliteRate();
-            ButtonCollectX2.transform.GetComponentInChildren<Text>().text = "Collect x" + (3 * BaseController.MainController.GameController.EliteRate());
+            ButtonCollect.transform.GetComponentInChildren<Text>(true).text = "Collect x" + BaseController.MainController.GameController.EliteRate();
+            ButtonCollectX2.transform.GetComponentInChildren<Text>(true).text = "Collect x" + (3 * BaseController.MainController.GameController.EliteRate());
         }
     }
 }

@@ -1,0 +1,7 @@
+public class WarningFree : BaseController
+{
+    public void Show(bool isShow)
+    {
+        gameObject.SetActive(isShow);
+    }
+}

@@ -1,0 +1,134 @@
+// Stand-in for the Facebook SDK for Unity (Facebook.Unity): a local sign-in as the machine's user; graph queries answer that user.
+using System;
+using System.Collections.Generic;
+using Newtonsoft.Json;
+using UnityEngine;
+
+namespace Facebook.Unity
+{
+    public delegate void InitDelegate();
+
+    public delegate void HideUnityDelegate(bool isUnityShown);
+
+    public delegate void FacebookDelegate<T>(T result) where T : IResult;
+
+    public enum HttpMethod { GET, POST, DELETE }
+
+    public interface IResult
+    {
+        string Error { get; }
+        IDictionary<string, object> ResultDictionary { get; }
+        string RawResult { get; }
+        bool Cancelled { get; }
+    }
+
+    public interface ILoginResult : IResult
+    {
+        AccessToken AccessToken { get; }
+    }
+
+    public interface IGraphResult : IResult
+    {
+    }
+
+    public interface IShareResult : IResult
+    {
+    }
+
+    class Result : ILoginResult, IGraphResult, IShareResult
+    {
+        public Result(Dictionary<string, object> data, string error = null)
+        {
+            ResultDictionary = data;
+            RawResult = JsonConvert.SerializeObject(data);
+            Error = error;
+        }
+
+        public string Error { get; }
+        public IDictionary<string, object> ResultDictionary { get; }
+        public string RawResult { get; }
+        public bool Cancelled => false;
+        public AccessToken AccessToken => AccessToken.CurrentAccessToken;
+
+        public override string ToString() => RawResult;
+    }
+
+    public class AccessToken
+    {
+        public static AccessToken CurrentAccessToken { get; internal set; }
+        public string TokenString { get; internal set; }
+        public string UserId { get; internal set; }
+    }
+
+    public static class FB
+    {
+        static string Name => Environment.UserName;
+
+        public static bool IsInitialized { get; private set; }
+        public static bool IsLoggedIn => AccessToken.CurrentAccessToken != null;
+        public static string AppId => "local";
+
+        public static void Init(InitDelegate onInitComplete = null, HideUnityDelegate onHideUnity = null, string authResponse = null)
+        {
+            IsInitialized = true;
+            onInitComplete?.Invoke();
+        }
+
+        public static void ActivateApp() => Debug.Log("Facebook: app activated");
+
+        public static void LogInWithReadPermissions(IEnumerable<string> permissions = null, FacebookDelegate<ILoginResult> callback = null)
+        {
+            AccessToken.CurrentAccessToken = new AccessToken { UserId = "local-" + Name, TokenString = Guid.NewGuid().ToString("N") };
+            Debug.Log("Facebook: signed in as " + Name);
+            callback?.Invoke(new Result(new Dictionary<string, object>
+            {
+                ["access_token"] = AccessToken.CurrentAccessToken.TokenString,
+                ["user_id"] = AccessToken.CurrentAccessToken.UserId,
+                ["granted_permissions"] = permissions == null ? "" : string.Join(",", permissions)
+            }));
+        }
+
+        public static void LogOut()
+        {
+            AccessToken.CurrentAccessToken = null;
+            Debug.Log("Facebook: signed out");
+        }
+
+        public static void API(string query, HttpMethod method, FacebookDelegate<IGraphResult> callback = null, IDictionary<string, string> formData = null)
+        {
+            Result result;
+            if (!IsLoggedIn)
+            {
+                result = new Result(new Dictionary<string, object>(), "An active access token must be used to query information about the current user.");
+            }
+            else if (query.StartsWith("/me/"))
+            {
+                result = new Result(new Dictionary<string, object> { ["data"] = new List<object>() });
+            }
+            else
+            {
+                result = new Result(new Dictionary<string, object>
+                {
+                    ["id"] = AccessToken.CurrentAccessToken.UserId,
+                    ["name"] = Name,
+                    ["first_name"] = Name.Split(' ', '.', '_')[0]
+                });
+            }
+            callback?.Invoke(result);
+        }
+
+        public static void ShareLink(Uri contentURL = null, string contentTitle = "", string contentDescription = "", Uri photoURL = null,
+            FacebookDelegate<IShareResult> callback = null)
+        {
+            Debug.Log("Facebook: shared " + contentURL);
+            callback?.Invoke(new Result(new Dictionary<string, object> { ["postId"] = Guid.NewGuid().ToString("N") }));
+        }
+
+        [System.Runtime.CompilerServices.ModuleInitializer]
+        internal static void Setup() => Engine.OnReset += () =>
+        {
+            IsInitialized = false;
+            AccessToken.CurrentAccessToken = null;
+        };
+    }
+}

@@ -1,0 +1,72 @@
+// Stand-ins for Unity's Debug, Application, Screen, Display, art and sound assets (blank) and inspector attributes.
+using System;
+
+namespace UnityEngine
+{
+    public static class Debug
+    {
+        public static void Log(object message) => Console.WriteLine(message);
+        public static void LogWarning(object message) => Console.WriteLine(message);
+        public static void LogError(object message) => Console.WriteLine(message);
+    }
+
+    public static class Application
+    {
+        public static int targetFrameRate { get; set; } = -1;
+        public static void OpenURL(string url) => Console.WriteLine("Open URL: " + url);
+    }
+
+    public static class Screen
+    {
+        public static int width => 720;
+        public static int height => 1280;
+        public static float dpi => 320;
+        public static int sleepTimeout { get; set; } = SleepTimeout.SystemSetting;
+    }
+
+    public static class SleepTimeout
+    {
+        public const int NeverSleep = -1;
+        public const int SystemSetting = -2;
+    }
+
+    public class Display
+    {
+        public static Display main { get; } = new Display();
+        public int systemHeight => Screen.height;
+    }
+
+    public class Sprite : Object
+    {
+    }
+
+    public class AudioClip : Object
+    {
+    }
+
+    [AttributeUsage(AttributeTargets.Field)]
+    public sealed class HideInInspector : Attribute
+    {
+    }
+
+    [AttributeUsage(AttributeTargets.Field)]
+    public sealed class SerializeField : Attribute
+    {
+    }
+
+    [AttributeUsage(AttributeTargets.Field, AllowMultiple = true)]
+    public sealed class HeaderAttribute : Attribute
+    {
+        public HeaderAttribute(string header) => this.header = header;
+
+        public readonly string header;
+    }
+}
+
+// LoadDataFromServer imports this namespace but uses nothing from it.
+namespace UnityEngine.Networking
+{
+    internal static class Unused
+    {
+    }
+}
