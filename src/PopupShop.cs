@@ -36,7 +36,7 @@ public class PopupShop : BasePopup
             shopItem.transform.localScale = Vector3.one;
             shopItem.name = "ShopItem" + param.ShopId;
             shopItem.GetComponent<Button>().onClick.AddListener(() => OnClickItem(param));
-            _itemTexts[param.ShopId] = shopItem.GetComponentInChildren<Text>();
+            _itemTexts[param.ShopId] = shopItem.GetComponentInChildren<Text>(true);
         }
     }
 
