@@ -97,7 +97,7 @@ public static class Host
         for (int i = 1; i <= frames; i++)
         {
             float k = (float)i / frames;
-            Touch(x1 + (x2 - x1) * k, y1 + (y2 - y1) * k, TouchPhase.Moved);
+            Touch(x1 + (x2 - x1) * k, y1 + (y2 - y1) * k, x1 == x2 && y1 == y2 ? TouchPhase.Stationary : TouchPhase.Moved);
         }
         Touch(x2, y2, TouchPhase.Ended);
         Input.SetTouch(null);

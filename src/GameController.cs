@@ -100,12 +100,7 @@ public class GameController : BaseController
     public bool BuyAnt(int id)
     {
         double value = MainController.AntUpgradeManager.GetPriceBuy(id);
-        if (!DiffMoney(value))
-        {
-            return false;
-        }
-
-        if (MainController.AntUpgradeManager.GetNumberAnt(id) >= 30)
+        if (MainController.AntUpgradeManager.GetNumberAnt(id) >= 30 || !DiffMoney(value))
         {
             return false;
         }

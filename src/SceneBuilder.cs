@@ -32,7 +32,9 @@ public static class SceneBuilder
         {
             Engine.RegisterPrefab("Prefabs/Popup/" + name, () => BuildPopup(name));
         }
-        Prefab("Popup/Component/AntItem", UI, typeof(AntItem));
+        Prefab("Popup/Component/AntItem", UI, typeof(AntItem)).Add(go => Layers(go.GetComponent<AntItem>(),
+            "UpgradeLayer Icon ButtonUpgrade ButtonBuy ButtonBuyByWatchAd NumberAntText LevelUpgradeText SpeedCurrentText EarningCurrentText SpeedUpgradeText EarningUpgradeText",
+            "LockedLayer IconBlack ButtonUnlockByMoney ButtonUnlockByAds"));
         Prefab("Popup/Component/NestItem", UI, typeof(NestItem));
         Prefab("Popup/Component/Dot", UI, typeof(Image));
         Engine.RegisterPrefab("Prefabs/Popup/Component/ShopItem", () => Button("ShopItem", null).gameObject);
@@ -120,7 +122,8 @@ public static class SceneBuilder
         {
             Set(ui, pair.Item1, null).GetComponent<ColdownBooster>().Type = pair.Item2;
         }
-        Make("LeftDebug", ui.transform, typeof(LeftDebug));
+        Layers(Make("LeftDebug", ui.transform, typeof(LeftDebug)).GetComponent<LeftDebug>(), "Container ClearData OflineEarningField GetOfflineEarning " +
+            "IncreaLevel DescreaLevel ResetMap ButtonAddMoney ButtonAddMoneyx10 ButtonAddMoneyx100 ButtonAddGem LoadAllDataFromServer AutoLoadData HostServerField SpeedX1 SpeedX4 SpeedX8");
         Make("MainDebug", ui.transform, typeof(MainDebug));
         Fill(ui.gameObject);
 
@@ -194,8 +197,15 @@ public static class SceneBuilder
             {
                 GameObject item = Make("MapItem" + i, content, typeof(MapItem));
                 item.transform.position = new Vector3(360, 200 * i);
-                landType.SetValue(item.GetComponent<MapItem>(), Enum.ToObject(landType.FieldType, i));
-                GameObject stars = Set(item.GetComponent<MapItem>(), "ResetStar", null);
+                var mapItem = item.GetComponent<MapItem>();
+                landType.SetValue(mapItem, Enum.ToObject(landType.FieldType, i));
+                Layers(mapItem, "UnlockedObject ResetObject ResetStar ResetLevelText CurrentProfitText UpgradeProfitText TimePlayText",
+                    "ResetObject ResetButton PriceResetText MultiplierText", "MapPoint");
+                Layers(mapItem.MapPoint, "GotoObject ButtonGoto NameMapText", "UnlockObject NameMapUnlockText LeftObject RightObject",
+                    "LeftObject WaitLevelUnlockObjectLeft WaitPriceUnlockObjectLeft", "RightObject WaitLevelUnlockObjectRight WaitPriceUnlockObjectRight",
+                    "WaitLevelUnlockObjectLeft LevelUnlockLeftText", "WaitPriceUnlockObjectLeft GotoMapLeftText ButtonUnlockLeft PriceUnlockLeftText",
+                    "WaitLevelUnlockObjectRight LevelUnlockRightText", "WaitPriceUnlockObjectRight GotoMapRightText ButtonUnlockRight PriceUnlockRightText");
+                GameObject stars = mapItem.ResetStar;
                 for (int s = 0; s < 4; s++)
                 {
                     Make("Active", Make("Star" + s, stars.transform).transform, typeof(Image));
@@ -238,6 +248,20 @@ public static class SceneBuilder
         GameObject go = Make(name, parent, UI, typeof(Image), typeof(Button));
         Make("Text", go.transform, typeof(Text)).GetComponent<Text>().text = name;
         return go.GetComponent<Button>();
+    }
+
+    // Each entry names a field then the fields whose new children go under its object (made first if empty).
+    static void Layers(Component owner, params string[] layers)
+    {
+        foreach (string[] names in layers.Select(layer => layer.Split(' ')))
+        {
+            object layer = owner.GetType().GetField(names[0]).GetValue(owner);
+            Transform parent = layer as Object == null ? Set(owner, names[0], null).transform : (layer as GameObject)?.transform ?? ((Component)layer).transform;
+            foreach (string name in names.Skip(1))
+            {
+                Set(owner, name, parent);
+            }
+        }
     }
 
     // Gives owner.field a new child (under parent, else under owner) holding the field's type and the given extras.
