@@ -114,13 +114,13 @@ public class PlayTests
     {
         GameRun.Start();
         Play.OpenTapFood();
-        Host.Swipe(300, 600, 420, 700, 1);
+        Host.Swipe(330, 620, 390, 680, 1);
         Assert.Equal(1, Play.Money);
 
         Play.LevelTo(3);
         Assert.Equal("Swipe or Hold", GameRun.Text("PopupUnlockFeature(Clone)/TitleText"));
         double money = Play.Money;
-        Host.Swipe(300, 600, 420, 700, 1);
+        Host.Swipe(330, 620, 390, 680, 1);
         Assert.InRange(Play.Money - money, 5, 6);
         GameRun.NoExceptions();
     }

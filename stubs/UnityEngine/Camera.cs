@@ -1,4 +1,4 @@
-// Stand-in for Unity's Camera: an orthographic camera on a 720x1280 screen, origin bottom-left.
+// Stand-in for Unity's Camera: an orthographic camera on a 720x1280 screen, origin bottom-left, 50 pixels a world unit so the ant ring (radius 6) fits.
 using System.Collections.Generic;
 
 namespace UnityEngine
@@ -7,7 +7,7 @@ namespace UnityEngine
     {
         static readonly List<Camera> all = new List<Camera>();
 
-        public float orthographicSize { get; set; } = 8f;
+        public float orthographicSize { get; set; } = 12.8f;
 
         public Camera() => all.Add(this);
 
