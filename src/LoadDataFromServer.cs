@@ -34,6 +34,10 @@ public class LoadDataFromServer : BaseController
     // Use this for initialization
     void Start()
     {
+        if (DataManager.Instance.SavegameData.AutoLoadData)
+        {
+            LoadAll();
+        }
     }
 
     // Update is called once per frame

@@ -75,6 +75,11 @@ public class DebugTests
                 data.LevelDictionary[2].ValueNeed, data.FoodDictionary[1].Capacity, data.NestDictionary[1].PriceUnlock));
             Assert.False(GameRun.Shows("PopupLoading"));
             GameRun.NoExceptions();
+
+            Host.Toggle("AutoLoadData");
+            Host.Quit();
+            GameRun.Start(restart: true);
+            Assert.Equal("Load Data Ant Success", GameRun.Text("PopupAlert(Clone)/TitleText"));
         }
         finally
         {
