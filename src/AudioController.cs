@@ -2,12 +2,9 @@ using UnityEngine;
 
 public class AudioController : BaseController
 {
-    private AudioClip _loopClip;
-
-    // No sound is played here; the clip is loaded and kept.
+    // No sound is played here; the request is printed.
     public void PlayLoop(string path)
     {
-        _loopClip = Resources.Load<AudioClip>(path);
         Debug.Log("Play loop: " + path);
     }
 }

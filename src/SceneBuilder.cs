@@ -14,12 +14,6 @@ using Object = UnityEngine.Object;
 
 public static class SceneBuilder
 {
-    static readonly string[] Popups =
-    {
-        "PopupAlert", "PopupAnt", "PopupBoosterTransport", "PopupLevelUp", "PopupLoading", "PopupMap",
-        "PopupOfflineEarning", "PopupPurchaseSuccess", "PopupRewardGem", "PopupShop", "PopupUnlockFeature", "PopupUnlockNewAnt"
-    };
-
     static readonly Type UI = typeof(RectTransform);
 
     public static void RegisterAll()
@@ -28,9 +22,10 @@ public static class SceneBuilder
         Engine.RegisterScene("Boot", BuildBoot);
         Engine.RegisterScene("Game", BuildGame);
 
-        foreach (string name in Popups)
+        // One popup prefab for each popup that PopupController holds.
+        foreach (FieldInfo field in typeof(PopupController).GetFields().Where(f => f.FieldType.IsSubclassOf(typeof(BasePopup))))
         {
-            Engine.RegisterPrefab("Prefabs/Popup/" + name, () => BuildPopup(name));
+            Engine.RegisterPrefab("Prefabs/Popup/" + field.FieldType.Name, () => BuildPopup(field.FieldType));
         }
         Prefab("Popup/Component/AntItem", UI, typeof(AntItem)).Add(go => Layers(go.GetComponent<AntItem>(),
             "UpgradeLayer Icon ButtonUpgrade ButtonBuy ButtonBuyByWatchAd NumberAntText LevelUpgradeText SpeedCurrentText EarningCurrentText SpeedUpgradeText EarningUpgradeText",
@@ -171,9 +166,9 @@ public static class SceneBuilder
         Make("ParamInfoDebug", null, typeof(ParamInfoDebug));
     }
 
-    static GameObject BuildPopup(string name)
+    static GameObject BuildPopup(Type type)
     {
-        GameObject go = Make(name, null, UI, Type.GetType(name), typeof(Image));
+        GameObject go = Make(type.Name, null, UI, type, typeof(Image));
         if (go.GetComponent<PopupAnt>() is PopupAnt ant)
         {
             GameObject tabs = Set(ant, "Tabs", null);

@@ -1,49 +1,46 @@
 using System;
 using System.Diagnostics;
 using System.IO;
-using System.Linq;
 using System.Net;
 using System.Net.Sockets;
 using UnityEngine;
 using Xunit;
+using static GameRun;
 
 // Jobs 22 to 24: the debug panel, loading data from the debug server, the debug overlays.
 public class DebugTests
 {
-    static MainController M => GameRun.Main;
-    static SavegameData Save => DataManager.Instance.SavegameData;
-
     [Fact]
     public void DebugPanelDrivesTheGame()
     {
         GameRun.Start();
-        ServiceTests.Click("OnOff");
+        Click("OnOff");
         Assert.Null(Host.Find("IncreaLevel"));
-        ServiceTests.Click("OnOff");
+        Click("OnOff");
         Host.Type("OflineEarningField", "2");
-        ServiceTests.Click("GetOfflineEarning");
-        Assert.Equal(ServiceTests.Offer(7200), GameRun.Text("PopupOfflineEarning(Clone)/ValueText"));
+        Click("GetOfflineEarning");
+        Assert.Equal(Offer(7200), Text("PopupOfflineEarning(Clone)/ValueText"));
         foreach (string button in new[] { "IncreaLevel", "IncreaLevel", "DescreaLevel", "ButtonAddMoney", "ButtonAddMoneyx10", "ButtonAddGem", "SpeedX8", "ResetMap" })
         {
-            ServiceTests.Click(button);
+            Click(button);
         }
         Host.Wait(3);
-        Assert.Equal("2", GameRun.Text("LevelText"));
+        Assert.Equal("2", Text("LevelText"));
         Assert.InRange(M.GameController.Money, 1e12, 1.01e12);
         Assert.Equal(1000, M.GameController.Gem);
         Assert.Equal(8, M.GameController.GameDebugSpeed);
         Assert.Equal(1, M.DataController.m_LandData[1].NumberReset);
-        ServiceTests.Click("ButtonAddMoneyx100");
+        Click("ButtonAddMoneyx100");
         Assert.InRange(M.GameController.Money, 1e30, 1.01e30);
         Host.Toggle("AutoLoadData");
         Host.Type("HostServerField", "http://127.0.0.1:1");
         Assert.Equal((true, "http://127.0.0.1:1"), (Save.AutoLoadData, Save.HOST_SERVER));
-        GameRun.NoExceptions();
+        NoExceptions();
 
-        ServiceTests.Click("ClearData");
+        Click("ClearData");
         Host.Quit();
         GameRun.Start(restart: true);
-        Assert.Equal((0, "1", false), (M.GameController.Gem, GameRun.Text("LevelText"), Save.AutoLoadData));
+        Assert.Equal((0, "1", false), (M.GameController.Gem, Text("LevelText"), Save.AutoLoadData));
     }
 
     [Fact]
@@ -69,27 +66,27 @@ public class DebugTests
             data.AntDictionary[1].EarningBase = data.LandDictionary[2].LevelUnlock = 0;
             data.LevelDictionary[2].ValueNeed = data.FoodDictionary[1].Capacity = data.NestDictionary[1].PriceUnlock = 0;
             Host.Type("HostServerField", "http://127.0.0.1:" + port);
-            ServiceTests.Click("LoadAllDataFromServer");
-            Assert.Equal("Load Data Ant Success", GameRun.Text("PopupAlert(Clone)/TitleText"));
+            Click("LoadAllDataFromServer");
+            Assert.Equal("Load Data Ant Success", Text("PopupAlert(Clone)/TitleText"));
             Assert.Equal((5.0, 3, 450.0, 60.0, 500.0), (data.AntDictionary[1].EarningBase, data.LandDictionary[2].LevelUnlock,
                 data.LevelDictionary[2].ValueNeed, data.FoodDictionary[1].Capacity, data.NestDictionary[1].PriceUnlock));
-            Assert.False(GameRun.Shows("PopupLoading"));
-            GameRun.NoExceptions();
+            Assert.False(Shows("PopupLoading"));
+            NoExceptions();
 
             Host.Toggle("AutoLoadData");
             Host.Quit();
             GameRun.Start(restart: true);
-            Assert.Equal("Load Data Ant Success", GameRun.Text("PopupAlert(Clone)/TitleText"));
+            Assert.Equal("Load Data Ant Success", Text("PopupAlert(Clone)/TitleText"));
         }
         finally
         {
             server.Kill();
             server.WaitForExit();
         }
-        ServiceTests.Click("ButtonOk");
-        ServiceTests.Click("LoadAllDataFromServer");
-        Assert.Equal("Load Data", GameRun.Text("PopupAlert(Clone)/TitleText"));
-        Assert.StartsWith("Cannot connect to destination host", GameRun.Text("PopupAlert(Clone)/DescText"));
+        Click("ButtonOk");
+        Click("LoadAllDataFromServer");
+        Assert.Equal("Load Data", Text("PopupAlert(Clone)/TitleText"));
+        Assert.StartsWith("Cannot connect to destination host", Text("PopupAlert(Clone)/DescText"));
     }
 
     static bool Reachable(int port)
@@ -112,10 +109,10 @@ public class DebugTests
         Assert.Equal(60, Application.targetFrameRate);
         Assert.Contains(Host.Look(), line => line.StartsWith("label: ") && line.EndsWith(" ms (50 fps)"));
         Assert.Contains(Host.Look(), line => line.StartsWith("label: Time Play: 00:00:0") && line.EndsWith("| Time Offline: 00:00:00"));
-        ServiceTests.Click("LoadNextFood");
-        Assert.Equal(ServiceTests.Offer(7200), GameRun.Text("PopupOfflineEarning(Clone)/ValueText"));
-        ServiceTests.Click("PopupOfflineEarning(Clone)/ButtonCollect");
+        Click("LoadNextFood");
+        Assert.Equal(Offer(7200), Text("PopupOfflineEarning(Clone)/ValueText"));
+        Click("PopupOfflineEarning(Clone)/ButtonCollect");
         Assert.Contains(Host.Look(), line => line.EndsWith("| Time Offline: 02:00:00"));
-        GameRun.NoExceptions();
+        NoExceptions();
     }
 }

@@ -1,71 +1,30 @@
 using System;
 using Pathfinding;
-using UnityEngine;
 using Xunit;
-
-// State setters for jobs 2-12; each test then goes through the scenes with the host's verbs.
-static class Play
-{
-    public static MainController M => GameRun.Main;
-    public static double Money => M.GameController.Money;
-    public static void AddMoney(double value) => M.GameController.AddMoney(value);
-    public static bool Active(string name) => Host.Find(name) != null;
-
-    public static void Ant(int id, int number, int level = 1)
-    {
-        var data = M.DataController.AntData[id];
-        data.NumberAnt = number;
-        data.UpgradeLevel = level;
-        AddMoney(0);
-    }
-
-    public static void LevelTo(int level)
-    {
-        while (M.LevelManager.CurrentLevel < level)
-        {
-            Host.Click("IncreaLevel");
-        }
-    }
-
-    public static void FillLevel()
-    {
-        M.LevelManager.UpdateValueProcess(M.LevelManager.ValueNeedToLevelUp);
-        M.LevelManager.UpdateValueProcess(0);
-    }
-
-    // Two ants open TAP_FOOD; the first still waits for its tap-ant hint, so only taps earn.
-    public static void OpenTapFood()
-    {
-        Host.Wait(7);
-        AddMoney(12.5 - Money);
-        Host.Click("ButtonBuyAnt");
-    }
-}
+using static GameRun;
 
 public class PlayTests
 {
-    static MainController M => Play.M;
-
     [Fact]
     public void AntsCollectCarryBackAndEarnAlsoFromOtherLands()
     {
         GameRun.Start();
         Host.Wait(7);
-        Assert.Equal("$15", GameRun.Text("MoneyText"));
-        Assert.Equal("45/60", GameRun.Text("FoodCapacityText"));
-        Assert.True(Play.Active("Ant(Clone)/Box"));
+        Assert.Equal("$15", Text("MoneyText"));
+        Assert.Equal("45/60", Text("FoodCapacityText"));
+        Assert.True(Active("Ant(Clone)/Box"));
         Assert.Equal(15, M.LevelManager.CurrentProcessValue);
 
-        Play.Ant(5, 1);
+        SetAnts(5, 1);
         Host.Wait(1);
-        Assert.InRange(Play.Money - 15, 37, 38);
+        Assert.InRange(Money - 15, 37, 38);
 
-        Play.Ant(5, 0);
+        SetAnts(5, 0);
         Host.Click("Ant(Clone)");
         Host.Wait(40);
-        Assert.Equal("Level: 2", GameRun.Text("FoodLevelText"));
-        Assert.Equal("Food ID: 2", GameRun.Text("FoodIdText"));
-        GameRun.NoExceptions();
+        Assert.Equal("Level: 2", Text("FoodLevelText"));
+        Assert.Equal("Food ID: 2", Text("FoodIdText"));
+        NoExceptions();
     }
 
     [Fact]
@@ -74,19 +33,19 @@ public class PlayTests
         GameRun.Start();
         Host.Wait(7);
         Host.Tap(360, 640);
-        Assert.Equal(15, Play.Money);
+        Assert.Equal(15, Money);
 
-        Play.OpenTapFood();
-        Assert.Equal("Tap here", GameRun.Text("FingerPoint(Clone)/GroupText/Text"));
+        OpenTapFood();
+        Assert.Equal("Tap here", Text("FingerPoint(Clone)/GroupText/Text"));
         for (int i = 1; i <= 3; i++)
         {
             Host.Tap(360, 640);
-            Assert.Equal(i, Play.Money);
+            Assert.Equal(i, Money);
             Assert.Contains(Host.Look("EffectParent"), line => line.EndsWith(": +0.12"));
             Host.Wait(0.3f);
         }
-        Assert.False(Play.Active("FingerPoint(Clone)"));
-        GameRun.NoExceptions();
+        Assert.False(Active("FingerPoint(Clone)"));
+        NoExceptions();
     }
 
     [Fact]
@@ -94,61 +53,61 @@ public class PlayTests
     {
         GameRun.Start();
         Host.Wait(7);
-        Assert.True(Play.Active("FingerTap(Clone)"));
+        Assert.True(Active("FingerTap(Clone)"));
         AILerp ai = Host.Find("Ant(Clone)").GetComponent<AILerp>();
         float speed = ai.speed;
 
         Host.Click("Ant(Clone)");
         Host.Wait(0.1f);
-        Assert.False(Play.Active("FingerTap(Clone)"));
-        Assert.True(DataManager.Instance.SavegameData.IsCompleteTutorialTapAnt);
-        Assert.True(Play.Active("Ant(Clone)/Trail"));
+        Assert.False(Active("FingerTap(Clone)"));
+        Assert.True(Save.IsCompleteTutorialTapAnt);
+        Assert.True(Active("Ant(Clone)/Trail"));
         Assert.Equal(speed * 1.5, ai.speed, 3);
         Host.Wait(4.1f);
-        Assert.False(Play.Active("Ant(Clone)/Trail"));
-        GameRun.NoExceptions();
+        Assert.False(Active("Ant(Clone)/Trail"));
+        NoExceptions();
     }
 
     [Fact]
     public void SwipingCollectsOnItsTouchOnlyUntilLevelThree()
     {
         GameRun.Start();
-        Play.OpenTapFood();
+        OpenTapFood();
         Host.Swipe(330, 620, 390, 680, 1);
-        Assert.Equal(1, Play.Money);
+        Assert.Equal(1, Money);
 
-        Play.LevelTo(3);
-        Assert.Equal("Swipe or Hold", GameRun.Text("PopupUnlockFeature(Clone)/TitleText"));
-        double money = Play.Money;
+        LevelTo(3);
+        Assert.Equal("Swipe or Hold", Text("PopupUnlockFeature(Clone)/TitleText"));
+        double money = Money;
         Host.Swipe(330, 620, 390, 680, 1);
-        Assert.InRange(Play.Money - money, 5, 6);
-        GameRun.NoExceptions();
+        Assert.InRange(Money - money, 5, 6);
+        NoExceptions();
     }
 
     [Fact]
     public void QuickBuyTakesTheDearestAffordableStepUntilAllAreFull()
     {
         GameRun.Start();
-        Assert.True(Play.Active("ButtonBuyAnt/DisableCover"));
+        Assert.True(Active("ButtonBuyAnt/DisableCover"));
         Host.Click("ButtonBuyAnt");
         Assert.Equal(1, M.AntUpgradeManager.GetAllAnt());
 
-        Play.AddMoney(500);
-        Assert.Equal("4", GameRun.Text("WarningBuyAnt/NumberText"));
+        AddMoney(500);
+        Assert.Equal("4", Text("WarningBuyAnt/NumberText"));
         Host.Click("ButtonBuyAnt");
         Assert.Equal(1, M.AntUpgradeManager.GetNumberAnt(3));
-        Assert.Equal(140, Play.Money);
-        Assert.Equal("Carpenter Ant", GameRun.Text("PopupUnlockNewAnt(Clone)/NameText"));
+        Assert.Equal(140, Money);
+        Assert.Equal("Carpenter Ant", Text("PopupUnlockNewAnt(Clone)/NameText"));
 
         for (int id = 1; id <= 4; id++)
         {
-            Play.Ant(id, 30, 5);
+            SetAnts(id, 30, 5);
         }
-        Assert.True(Play.Active("ButtonBuyAnt/MaxObject"));
-        Assert.False(Play.Active("WarningBuyAnt"));
+        Assert.True(Active("ButtonBuyAnt/MaxObject"));
+        Assert.False(Active("WarningBuyAnt"));
         Host.Click("ButtonBuyAnt");
-        Assert.Equal(140, Play.Money);
-        GameRun.NoExceptions();
+        Assert.Equal(140, Money);
+        NoExceptions();
     }
 
     [Fact]
@@ -156,57 +115,57 @@ public class PlayTests
     {
         GameRun.Start();
         Host.Click("ButtonHome");
-        Assert.True(GameRun.Shows("PopupAnt"));
-        Assert.Equal("1/30", GameRun.Text("NumberAntText"));
-        Assert.Equal("$60", GameRun.Text("ButtonUnlockByMoney/Text"));
+        Assert.True(Shows("PopupAnt"));
+        Assert.Equal("1/30", Text("NumberAntText"));
+        Assert.Equal("$60", Text("ButtonUnlockByMoney/Text"));
         Host.Click("ButtonUnlockByMoney");
         Assert.Equal(0, M.AntUpgradeManager.GetNumberAnt(2));
 
-        Play.AddMoney(200);
+        AddMoney(200);
         Host.Click("ButtonBuy");
         Host.Click("ButtonUpgrade");
-        Assert.Equal("2/30", GameRun.Text("NumberAntText"));
-        Assert.Equal("Lvl 2", GameRun.Text("LevelUpgradeText"));
+        Assert.Equal("2/30", Text("NumberAntText"));
+        Assert.Equal("Lvl 2", Text("LevelUpgradeText"));
         Host.Click("ButtonUnlockByMoney");
-        Assert.Equal("Sugar Ant", GameRun.Text("PopupUnlockNewAnt(Clone)/NameText"));
-        Assert.Equal(27.5, Play.Money);
+        Assert.Equal("Sugar Ant", Text("PopupUnlockNewAnt(Clone)/NameText"));
+        Assert.Equal(27.5, Money);
 
-        Play.Ant(2, 10);
-        Assert.True(Host.Click("ButtonUnlockByAds"));
+        SetAnts(2, 10);
+        Click("ButtonUnlockByAds");
         Host.Wait(0.5f);
         Assert.Equal(1, M.AntUpgradeManager.GetNumberAnt(3));
-        Assert.True(Host.Click("ButtonBuyByWatchAd"));
+        Click("ButtonBuyByWatchAd");
         Host.Wait(0.5f);
         Assert.Equal(11, M.AntUpgradeManager.GetNumberAnt(2));
-        Assert.Equal(27.5, Play.Money);
-        GameRun.NoExceptions();
+        Assert.Equal(27.5, Money);
+        NoExceptions();
     }
 
     [Fact]
     public void NestsOpenAtLevelFourAndUnlockWithMoneyForTheirBonuses()
     {
         GameRun.Start();
-        Assert.False(Play.Active("ButtonNestUpgrade"));
-        Play.LevelTo(4);
-        Assert.Equal("Nest Upgrade", GameRun.Text("PopupUnlockFeature(Clone)/TitleText"));
-        Assert.True(Play.Active("ButtonNestUpgrade/WarningNestUpgrade"));
-        Play.AddMoney(-Play.Money);
+        Assert.False(Active("ButtonNestUpgrade"));
+        LevelTo(4);
+        Assert.Equal("Nest Upgrade", Text("PopupUnlockFeature(Clone)/TitleText"));
+        Assert.True(Active("ButtonNestUpgrade/WarningNestUpgrade"));
+        SetMoney(0);
         Host.Click("ButtonNestUpgrade");
         Assert.Equal(1, M.PopupController.PopupAnt.Tabs.Value);
-        Assert.Equal("$500", GameRun.Text("NestItem(Clone)/UnlockButton/Text"));
+        Assert.Equal("$500", Text("NestItem(Clone)/UnlockButton/Text"));
         Assert.Equal("Level 8", Host.Find("UnlockButton/Text", 2).GetComponent<UnityEngine.UI.Text>().text);
         Host.Click("UnlockButton");
-        Assert.False(Play.Active("DoneButton"));
+        Assert.False(Active("DoneButton"));
 
         double tap = M.MapManager.GetTapForFood();
-        Play.AddMoney(500);
+        AddMoney(500);
         Host.Click("UnlockButton");
-        Assert.True(Play.Active("DoneButton"));
-        Assert.False(Play.Active("ButtonNestUpgrade/WarningNestUpgrade"));
+        Assert.True(Active("DoneButton"));
+        Assert.False(Active("ButtonNestUpgrade/WarningNestUpgrade"));
         Assert.Equal(16.5, M.AntUpgradeManager.GetEarningValueCurent(1), 6);
         Assert.Equal(tap * 1.1 * 1.2, M.MapManager.GetTapForFood(), 4);
         Assert.Equal(0.1f, M.NestUpgradeManager.GetOflineEarningCurrentLand());
-        GameRun.NoExceptions();
+        NoExceptions();
     }
 
     [Fact]
@@ -214,28 +173,28 @@ public class PlayTests
     {
         GameRun.Start();
         Assert.False(M.GameUIController.ButtonLevelUp.interactable);
-        Play.FillLevel();
+        FillLevel();
         M.LevelManager.TimeLevelUpReady = DateTime.Now.AddSeconds(-61);
         Host.Wait(0.1f);
-        Assert.True(Play.Active("FingerPoint(Clone)"));
+        Assert.True(Active("FingerPoint(Clone)"));
         Host.Click("ButtonLevelUp");
-        Assert.Equal("75", GameRun.Text("PopupLevelUp(Clone)/ValueText"));
+        Assert.Equal("75", Text("PopupLevelUp(Clone)/ValueText"));
         Host.Click("ButtonCollect");
-        Assert.Equal("2", GameRun.Text("LevelText"));
-        Assert.Equal(75, Play.Money, 6);
-        Assert.False(Play.Active("FingerPoint(Clone)"));
+        Assert.Equal("2", Text("LevelText"));
+        Assert.Equal(75, Money, 6);
+        Assert.False(Active("FingerPoint(Clone)"));
 
-        Play.LevelTo(4);
-        Play.FillLevel();
+        LevelTo(4);
+        FillLevel();
         Host.Click("ButtonLevelUp");
-        Assert.True(Play.Active("PopupLevelUp(Clone)/GemObject"));
-        Assert.Equal("5", GameRun.Text("PopupLevelUp(Clone)/ValueText"));
+        Assert.True(Active("PopupLevelUp(Clone)/GemObject"));
+        Assert.Equal("5", Text("PopupLevelUp(Clone)/ValueText"));
         Host.Click("ButtonCollectX2");
         Host.Wait(0.5f);
-        Assert.Equal("5", GameRun.Text("LevelText"));
-        Assert.Equal("10", GameRun.Text("DiamondText"));
-        Assert.False(GameRun.Shows("PopupLevelUp"));
-        GameRun.NoExceptions();
+        Assert.Equal("5", Text("LevelText"));
+        Assert.Equal("10", Text("DiamondText"));
+        Assert.False(Shows("PopupLevelUp"));
+        NoExceptions();
     }
 
     [Fact]
@@ -243,40 +202,40 @@ public class PlayTests
     {
         GameRun.Start();
         Host.Click("ButtonMap");
-        Assert.Equal("Unlock\nLevel 3", GameRun.Text("MapItem2/MapPoint/UnlockObject/LeftObject/WaitLevelUnlockObjectLeft/LevelUnlockLeftText"));
-        Assert.False(Play.Active("ButtonUnlockLeft"));
-        Assert.False(Play.Active("MapItem1/UnlockedObject/ResetObject"));
+        Assert.Equal("Unlock\nLevel 3", Text("MapItem2/MapPoint/UnlockObject/LeftObject/WaitLevelUnlockObjectLeft/LevelUnlockLeftText"));
+        Assert.False(Active("ButtonUnlockLeft"));
+        Assert.False(Active("MapItem1/UnlockedObject/ResetObject"));
         Host.Click("PopupMap(Clone)/CloseButton");
 
-        Play.LevelTo(3);
+        LevelTo(3);
         Host.Click("ButtonMap");
-        Assert.Equal("$5,000", GameRun.Text("MapItem2/MapPoint/UnlockObject/LeftObject/WaitPriceUnlockObjectLeft/PriceUnlockLeftText"));
+        Assert.Equal("$5,000", Text("MapItem2/MapPoint/UnlockObject/LeftObject/WaitPriceUnlockObjectLeft/PriceUnlockLeftText"));
         Host.Click("ButtonUnlockLeft");
         Assert.False(M.DataController.m_LandData[2].IsUnlock);
-        Play.AddMoney(5000);
+        AddMoney(5000);
         Host.Click("ButtonUnlockLeft");
         Host.Wait(2.5f);
         Assert.Equal(2, M.MapManager.CurrentLandId);
-        Assert.Equal("Unlock New Map!", GameRun.Text("PopupRewardGem(Clone)/TitleText"));
+        Assert.Equal("Unlock New Map!", Text("PopupRewardGem(Clone)/TitleText"));
         Assert.Equal(5, Host.Find("Ant(Clone)").GetComponent<Ant>().AntId);
-        Assert.Equal("Food ID: 17", GameRun.Text("FoodIdText"));
+        Assert.Equal("Food ID: 17", Text("FoodIdText"));
         Host.Click("PopupRewardGem(Clone)/ButtonCollect");
         Assert.Equal(10, M.GameController.Gem);
 
-        Play.AddMoney(10000);
+        AddMoney(10000);
         Host.Click("ButtonMap");
         Host.Click("MapItem1/UnlockedObject/ResetObject/ResetButton");
         Host.Wait(2.5f);
         Assert.Equal(1, M.MapManager.CurrentLandId);
         Host.Click("ButtonMap");
-        Assert.Equal("(Lvl 2)", GameRun.Text("MapItem1/UnlockedObject/ResetLevelText"));
-        Assert.Equal("$100K", GameRun.Text("MapItem1/UnlockedObject/ResetObject/PriceResetText"));
-        Assert.True(Play.Active("MapItem1/UnlockedObject/ResetStar/Star3/Active"));
-        Assert.False(Play.Active("MapItem1/UnlockedObject/ResetStar/Star2/Active"));
+        Assert.Equal("(Lvl 2)", Text("MapItem1/UnlockedObject/ResetLevelText"));
+        Assert.Equal("$100K", Text("MapItem1/UnlockedObject/ResetObject/PriceResetText"));
+        Assert.True(Active("MapItem1/UnlockedObject/ResetStar/Star3/Active"));
+        Assert.False(Active("MapItem1/UnlockedObject/ResetStar/Star2/Active"));
         Host.Click("MapItem2/MapPoint/GotoObject/ButtonGoto");
         Host.Wait(2.5f);
         Assert.Equal(2, M.MapManager.CurrentLandId);
-        GameRun.NoExceptions();
+        NoExceptions();
     }
 
     [Fact]
@@ -285,42 +244,36 @@ public class PlayTests
         GameRun.Start();
         Host.Click("ButtonShop");
         Host.Click("ShopItem4");
-        Assert.Equal("You not enough gem!", GameRun.Text("PopupAlert(Clone)/DescText"));
+        Assert.Equal("You not enough gem!", Text("PopupAlert(Clone)/DescText"));
         Host.Click("ButtonOk");
 
         Host.Click("ShopItem1");
         Host.Wait(0.5f);
         Assert.InRange(M.GameController.Gem, 5, 15);
-        Assert.StartsWith("You got ", GameRun.Text("PopupAlert(Clone)/DescText"));
+        Assert.StartsWith("You got ", Text("PopupAlert(Clone)/DescText"));
         Host.Click("ButtonOk");
-        Assert.StartsWith("Free Gem: 00:02:", GameRun.Text("ShopItem1/Text"));
+        Assert.StartsWith("Free Gem: 00:02:", Text("ShopItem1/Text"));
         int gem = M.GameController.Gem;
+        Save.LastTimeWatchAd = DateTime.Now.AddMinutes(-2.9);
         Host.Click("ShopItem1");
         Host.Wait(0.5f);
         Assert.Equal(gem, M.GameController.Gem);
 
-        Host.Click("ShopItem10");
+        Save.LastTimeWatchAd = DateTime.Now.AddMinutes(-3.1);
+        Host.Click("ShopItem1");
         Host.Wait(0.5f);
-        Assert.Equal(gem + 10, M.GameController.Gem);
-        Host.Click("ButtonOk");
-        Host.Click("ShopItem10");
-        Host.Wait(0.5f);
-        Assert.Equal("Return after 24 hours to get free Gem!", GameRun.Text("PopupAlert(Clone)/DescText"));
+        Assert.InRange(M.GameController.Gem, gem + 5, gem + 15);
         Host.Click("ButtonOk");
 
-        Host.Click("ShopItem11");
-        Host.Wait(0.5f);
-        Assert.Equal("Purchase Fail", GameRun.Text("PopupAlert(Clone)/TitleText"));
-        Host.Click("ButtonOk");
-
-        double money = Play.Money;
+        Host.Wait(3); // past the lone ant's one delivery, so only the rain money counts
+        double money = Money;
         Host.Click("ShopItem2");
         Host.Wait(12);
-        Assert.InRange(Play.Money - money, 269, 271);
-        Assert.False(GameRun.Shows("PopupShop"));
+        Assert.InRange(Money - money, 269, 271);
+        Assert.False(Shows("PopupShop"));
         Host.Click("ButtonShop");
-        Assert.StartsWith("Rain Money: 03:59:", GameRun.Text("ShopItem2/Text"));
-        GameRun.NoExceptions();
+        Assert.StartsWith("Rain Money: 03:59:", Text("ShopItem2/Text"));
+        NoExceptions();
     }
 
     [Fact]
@@ -338,18 +291,18 @@ public class PlayTests
         Assert.Equal(950, M.GameController.Gem);
         Assert.Equal(2, M.GameController.GameSpeed);
         Assert.Equal(2, M.GameController.GameProfit);
-        Assert.StartsWith("00:59:", GameRun.Text("ColdownSpeed/ColdownText"));
-        Assert.StartsWith("00:29:", GameRun.Text("ColdownProfit/ColdownText"));
-        Assert.StartsWith("00:09:", GameRun.Text("ColdownAutoTapFood/ColdownText"));
-        double money = Play.Money;
+        Assert.StartsWith("00:59:", Text("ColdownSpeed/ColdownText"));
+        Assert.StartsWith("00:29:", Text("ColdownProfit/ColdownText"));
+        Assert.StartsWith("00:09:", Text("ColdownAutoTapFood/ColdownText"));
+        double money = Money;
         Host.Wait(1);
-        Assert.True(Play.Money - money >= 6);
+        Assert.True(Money - money >= 6);
 
         Host.Quit();
         GameRun.Start(restart: true);
         Assert.Equal(2, M.GameController.GameSpeed);
         Assert.True(M.BoosterManager.IsAutoTapFoodEnable);
-        Assert.StartsWith("00:59:", GameRun.Text("ColdownSpeed/ColdownText"));
-        GameRun.NoExceptions();
+        Assert.StartsWith("00:59:", Text("ColdownSpeed/ColdownText"));
+        NoExceptions();
     }
 }

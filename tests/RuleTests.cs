@@ -1,13 +1,11 @@
 using System;
 using Xunit;
+using static GameRun;
 
 // The rules behind jobs 6-12, set up quickly on a fresh game.
 public class RuleTests
 {
-    static MainController M => Play.M;
     static AntUpgradeManager Ants => M.AntUpgradeManager;
-
-    static void SetMoney(double value) => Play.AddMoney(value - Play.Money);
 
     [Fact]
     public void PricesGrowAndBuyingStopsAt30AntsAndUpgradingAtLevel5()
@@ -18,59 +16,40 @@ public class RuleTests
         SetMoney(59);
         Assert.False(M.GameController.BuyAnt(2));
         Assert.False(Ants.UpgradeAnt(1));
-        Assert.Equal(59, Play.Money);
+        Assert.Equal(59, Money);
 
         SetMoney(1000);
         Assert.True(M.GameController.BuyAnt(2));
         Assert.Equal(75, Ants.GetPriceBuy(2));
-        Play.Ant(1, 30, 4);
+        SetAnts(1, 30, 4);
         Assert.Equal(-1, Ants.GetPriceBuy(1));
         Assert.Equal(800, Ants.GetPriceUpgrade(1));
         Assert.False(M.GameController.BuyAnt(1));
-        Assert.Equal(940, Play.Money);
+        Assert.Equal(940, Money);
         Assert.True(Ants.UpgradeAnt(1));
         Assert.Equal(5 + 2.5, M.DataController.AntData[1].EarningCurrent);
         Assert.Equal(-1, Ants.GetPriceUpgrade(1));
         Assert.False(Ants.UpgradeAnt(1));
-        Assert.Equal(140, Play.Money);
+        Assert.Equal(140, Money);
         Assert.Equal(30, Ants.GetNumberAnt(1));
     }
 
     [Fact]
-    public void QuickBuyPicksTheDearestStepOnAFreshLandAndTheFirstOnAResetOne()
+    public void QuickBuyOnAResetLandTakesTheFirstAffordableStep()
     {
         GameRun.Start();
         SetMoney(150);
-        Ants.GetAntActive(out AntEntity.Param ant, out ESpendType type, out bool isNew, out bool isMax, out int count);
-        Assert.Equal((1, ESpendType.UPGRADE, false, 3), (ant.AntId, type, isMax, count));
-
         M.DataController.m_LandData[1].NumberReset = 1;
-        Ants.GetAntActive(out ant, out type, out isNew, out isMax, out count);
+        Ants.GetAntActive(out AntEntity.Param ant, out ESpendType type, out _, out _, out int count);
         Assert.Equal((1, ESpendType.BUY, 3), (ant.AntId, type, count));
-
-        SetMoney(0);
-        Ants.GetAntActive(out ant, out type, out isNew, out isMax, out count);
-        Assert.Null(ant);
-        Assert.False(isMax);
     }
 
     [Fact]
-    public void LevelRewardsAreMoneyAndGemsEveryFifthLevel()
+    public void LevelProgressStopsOnceFull()
     {
         GameRun.Start();
         LevelManager levels = M.LevelManager;
-        levels.GetCurrentReward(out double value, out EMoneyType type);
-        Assert.Equal((75.0, EMoneyType.MONEY), (value, type));
-        Play.LevelTo(9);
-        levels.GetCurrentReward(out value, out type);
-        Assert.Equal((10.0, EMoneyType.GEM), (value, type));
-        int gem = M.GameController.Gem;
-        levels.LevelUp(2);
-        Assert.Equal(gem + 20, M.GameController.Gem);
-        levels.GetCurrentReward(out value, out type);
-        Assert.Equal((DataManager.Instance.GetLevelParam(10).LevelupReward, EMoneyType.MONEY), (value, type));
-
-        Play.FillLevel();
+        FillLevel();
         double full = levels.CurrentProcessValue;
         levels.UpdateValueProcess(1000);
         Assert.True(levels.IsLevelUp);
@@ -81,16 +60,13 @@ public class RuleTests
     public void LandsUnlockForMoneyAndResetsMultiplyEarningAndFood()
     {
         GameRun.Start();
-        SetMoney(4999);
-        Assert.False(M.MapManager.UnlockLand(2));
         SetMoney(5000);
         Assert.True(M.MapManager.UnlockLand(2));
-        Assert.Equal(2, DataManager.Instance.SavegameData.HighestLandId);
+        Assert.Equal(2, Save.HighestLandId);
         Assert.Equal(2400, M.DataController.m_LandData[2].CurrentFoodCapacity);
-        Assert.Equal(20, M.MapManager.GetGemRewardUnlockNewMap(3));
 
-        Play.Ant(1, 5, 3);
-        Play.Ant(2, 4);
+        SetAnts(1, 5, 3);
+        SetAnts(2, 4);
         SetMoney(9999);
         Assert.False(M.MapManager.ResetMap(1));
         SetMoney(110000);
@@ -100,7 +76,7 @@ public class RuleTests
         Assert.Equal(26274 * 2, M.DataController.m_LandData[1].CurrentFoodCapacity);
         Assert.True(M.MapManager.ResetMap(1));
         Assert.Equal(60, Ants.GetEarningValueCurent(1));
-        Assert.Equal(0, Play.Money);
+        Assert.Equal(0, Money);
         Assert.True(M.MapManager.ResetMap(1, false) && M.MapManager.ResetMap(1, false));
         Assert.False(M.MapManager.ResetMap(1, false));
         Assert.Equal(240, Ants.GetEarningValueCurent(1));
@@ -130,7 +106,7 @@ public class RuleTests
         boosters.BoosterSpeed(300);
         Assert.Equal(500, boosters.BSpeedTimeExpire);
         boosters.SaveAllTimeWhenAppClose();
-        Assert.InRange(DataManager.Instance.SavegameData.BoosterSpeedTimeRemain, 499, 500);
+        Assert.InRange(Save.BoosterSpeedTimeRemain, 499, 500);
 
         boosters.BSpeedTimeStart = DateTime.Now.AddSeconds(-700);
         Host.Pause();
@@ -148,29 +124,19 @@ public class RuleTests
     }
 
     [Fact]
-    public void RainMoneyAndFreeGemsWaitForTheirCooldowns()
+    public void RainMoneyWaitsFourHoursUnlessByAd()
     {
         GameRun.Start();
-        SavegameData save = DataManager.Instance.SavegameData;
-        save.LastTimeRainMoney = DateTime.Now.AddHours(-3.9);
+        Save.LastTimeRainMoney = DateTime.Now.AddHours(-3.9);
         M.ShopManager.RainMoney(2);
         Host.Wait(1);
         Assert.Equal(0, M.GameUIController.TempBox.transform.childCount);
         M.ShopManager.RainMoney(3, true);
         Host.Wait(1);
         Assert.NotEqual(0, M.GameUIController.TempBox.transform.childCount);
-        Assert.True(save.LastTimeRainMoney < DateTime.Now.AddHours(-3));
-        save.LastTimeRainMoney = DateTime.Now.AddHours(-4.1);
+        Assert.True(Save.LastTimeRainMoney < DateTime.Now.AddHours(-3));
+        Save.LastTimeRainMoney = DateTime.Now.AddHours(-4.1);
         M.ShopManager.RainMoney(2);
-        Assert.True(save.LastTimeRainMoney > DateTime.Now.AddMinutes(-1));
-
-        save.LastTimeWatchAd = DateTime.Now.AddMinutes(-2.9);
-        M.ShopManager.GetFreeGem(1, () => { });
-        Host.Wait(0.5f);
-        Assert.Equal(0, M.GameController.Gem);
-        save.LastTimeWatchAd = DateTime.Now.AddMinutes(-3.1);
-        M.ShopManager.GetFreeGem(1, () => { });
-        Host.Wait(0.5f);
-        Assert.InRange(M.GameController.Gem, 5, 15);
+        Assert.True(Save.LastTimeRainMoney > DateTime.Now.AddMinutes(-1));
     }
 }

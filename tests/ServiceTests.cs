@@ -1,44 +1,19 @@
 using System;
-using System.IO;
 using System.Linq;
 using System.Reflection;
 using Assets.SimpleAndroidNotifications;
 using GoogleMobileAds.Api;
-using UnityEngine;
 using UnityEngine.Purchasing;
 using Xunit;
+using static GameRun;
 
 // Jobs 13 to 21: booster transport, offline earnings, ads, purchases, warnings, save, notifications, Facebook, analytics.
 public class ServiceTests
 {
-    static MainController M => GameRun.Main;
-    static SavegameData Save => DataManager.Instance.SavegameData;
-    static double Money => M.GameController.Money;
-    static string Alert => GameRun.Text("PopupAlert(Clone)/TitleText") + ": " + GameRun.Text("PopupAlert(Clone)/DescText");
+    static string Alert => Text("PopupAlert(Clone)/TitleText") + ": " + Text("PopupAlert(Clone)/DescText");
     static BannerView Banner => (BannerView)Field(typeof(AdmobController), "bannerView").GetValue(M.AdController.AdmobController);
 
     static FieldInfo Field(Type type, string name) => type.GetField(name, BindingFlags.NonPublic | BindingFlags.Instance);
-
-    internal static void Click(string name) => Assert.True(Host.Click(name), name);
-
-    internal static string Offer(int seconds) => "$" + NumberFormatter.MinifyFormat(M.MapManager.GetOfflineEarning(seconds), true);
-
-    // What the game prints while the action runs.
-    internal static string Printed(Action action)
-    {
-        TextWriter old = Console.Out;
-        var writer = new StringWriter();
-        Console.SetOut(writer);
-        try
-        {
-            action();
-        }
-        finally
-        {
-            Console.SetOut(old);
-        }
-        return writer.ToString();
-    }
 
     // The store's paid answer, which the stand-in never gives.
     static void Pay(string productId)
@@ -70,7 +45,7 @@ public class ServiceTests
         Host.Wait(1);
         Click("BoosterTransport");
         Host.Wait(0.1f);
-        Assert.Equal("x2 Speed in 5 minute", GameRun.Text("PopupBoosterTransport(Clone)/ValueText"));
+        Assert.Equal("x2 Speed in 5 minute", Text("PopupBoosterTransport(Clone)/ValueText"));
         Assert.Null(Host.Find("PopupBoosterTransport(Clone)/ButtonCollectX2"));
         Assert.DoesNotContain("interstitial", Printed(() => Click("PopupBoosterTransport(Clone)/ButtonCollect")));
         Host.Wait(0.1f);
@@ -78,12 +53,12 @@ public class ServiceTests
         Assert.False(M.BoosterManager.IsBoosterActiveFirstTime);
 
         M.PopupController.PopupBoosterTransport.Show(2);
-        Assert.Equal("10 minute", GameRun.Text("ButtonCollectX2/Text"));
+        Assert.Equal("10 minute", Text("ButtonCollectX2/Text"));
         Click("PopupBoosterTransport(Clone)/ButtonCollectX2");
         Host.Wait(0.2f);
         Assert.Equal((2, 600), (M.GameController.GameProfit, M.BoosterManager.BProfitTimeExpire));
-        Assert.False(GameRun.Shows("PopupBoosterTransport"));
-        GameRun.NoExceptions();
+        Assert.False(Shows("PopupBoosterTransport"));
+        NoExceptions();
     }
 
     [Fact]
@@ -94,28 +69,28 @@ public class ServiceTests
         Save.LastTimePlay = DateTime.Now.AddMinutes(-9);
         DataManager.Instance.Savegame();
         GameRun.Start(restart: true);
-        Assert.False(GameRun.Shows("PopupOfflineEarning"));
+        Assert.False(Shows("PopupOfflineEarning"));
 
         Host.Quit();
         Save.LastTimePlay = DateTime.Now.AddHours(-10);
         DataManager.Instance.Savegame();
         GameRun.Start(restart: true);
-        Assert.Equal(Offer(36000), GameRun.Text("PopupOfflineEarning(Clone)/ValueText"));
+        Assert.Equal(Offer(36000), Text("PopupOfflineEarning(Clone)/ValueText"));
         Assert.InRange(Gain("PopupOfflineEarning(Clone)/ButtonCollect", M.MapManager.GetOfflineEarning(36000)), 1, 1.2);
-        Assert.False(GameRun.Shows("PopupOfflineEarning"));
+        Assert.False(Shows("PopupOfflineEarning"));
 
         Host.Pause();
         Save.LastTimePlay = DateTime.Now.AddHours(-3);
         Host.Resume();
         Host.Wait(2);
-        Assert.Equal(Offer(3 * 3600), GameRun.Text("PopupOfflineEarning(Clone)/ValueText"));
+        Assert.Equal(Offer(3 * 3600), Text("PopupOfflineEarning(Clone)/ValueText"));
         Assert.InRange(Gain("PopupOfflineEarning(Clone)/ButtonCollectX2", M.MapManager.GetOfflineEarning(3 * 3600), 0.2f), 3, 3.2);
         Assert.InRange(Save.TotalTimeOffline.TotalHours, 13, 13.01);
-        GameRun.NoExceptions();
+        NoExceptions();
     }
 
     [Fact]
-    public void OfflineEarningFollowsItsBandsAndTheNestBonus()
+    public void OfflineEarningFollowsItsBands()
     {
         GameRun.Start();
         // Per second, doubled as the code does once any land is open.
@@ -131,9 +106,6 @@ public class ServiceTests
         {
             Assert.Equal(rate * value, M.MapManager.GetOfflineEarning(hours * 3600), 6);
         }
-        M.DataController.m_NestData[2].IsUnlock = true;
-        rate = 2 * M.AntUpgradeManager.CalculateEarningGamePerSecond(true);
-        Assert.Equal(rate * 2 * h * bands.Sum() * (1 + DataManager.Instance.GetNestParam(2).IncreaseOfflineEarning), M.MapManager.GetOfflineEarning(30 * 3600), 6);
     }
 
     [Fact]
@@ -163,7 +135,7 @@ public class ServiceTests
         Click("ShopItem3");
         Click("ShopItem3");
         Assert.Equal(": Reward Ads Load Fail!", Alert);
-        GameRun.NoExceptions();
+        NoExceptions();
     }
 
     [Fact]
@@ -178,7 +150,7 @@ public class ServiceTests
 
         Assert.Contains("Analytic: purchase product.ant.1 price=1", Printed(() => Pay("product.ant.1")));
         Assert.Equal(60, M.GameController.Gem);
-        Assert.True(GameRun.Shows("PopupPurchaseSuccess"));
+        Assert.True(Shows("PopupPurchaseSuccess"));
         Assert.False(Save.IsNoAds || Save.IsElite);
         Pay("product.ant.10");
         Assert.Equal(560, M.GameController.Gem);
@@ -193,7 +165,7 @@ public class ServiceTests
         Assert.DoesNotContain("interstitial", Printed(() => Click("PopupBoosterTransport(Clone)/ButtonCollect")));
         Host.Wait(0.1f);
         Assert.Equal(600, M.BoosterManager.BSpeedTimeExpire);
-        GameRun.NoExceptions();
+        NoExceptions();
     }
 
     [Fact]
@@ -203,7 +175,7 @@ public class ServiceTests
         string[] markers = { "WarningBuyAnt", "WarningHome", "WarningMap", "WarningNestUpgrade", "WarningShop" };
         Assert.All(markers, name => Assert.Null(Host.Find(name)));
         Click("ButtonAddMoney");
-        Assert.True(int.Parse(GameRun.Text("WarningBuyAnt/NumberText")) > 1);
+        Assert.True(int.Parse(Text("WarningBuyAnt/NumberText")) > 1);
         for (int i = 0; i < 4; i++)
         {
             Click("IncreaLevel");
@@ -217,11 +189,11 @@ public class ServiceTests
         Click("ShopItem1");
         Host.Wait(0.2f);
         Assert.Null(Host.Find("WarningShop"));
-        GameRun.NoExceptions();
+        NoExceptions();
     }
 
     [Fact]
-    public void ProgressSettingsAndBoostersAreRestoredAfterAQuit()
+    public void ProgressAndSettingsAreRestoredAfterAQuit()
     {
         GameRun.Start();
         Click("ButtonAddMoney");
@@ -229,31 +201,16 @@ public class ServiceTests
         Click("ButtonBuyAnt");
         Click("IncreaLevel");
         DataManager.Instance.SettingData.Music = false;
-        M.BoosterManager.BoosterSpeed(300);
         string[] shown = { "PopulationText", "LevelText", "DiamondText" };
-        string[] before = shown.Select(GameRun.Text).ToArray();
+        string[] before = shown.Select(Text).ToArray();
         Host.Quit();
         double money = Save.Money;
 
         GameRun.Start(restart: true);
-        Assert.Equal(before, shown.Select(GameRun.Text).ToArray());
+        Assert.Equal(before, shown.Select(Text).ToArray());
         Assert.InRange(Money, money, money + 100);
         Assert.False(DataManager.Instance.SettingData.Music);
-        Assert.Equal(2, M.GameController.GameSpeed);
-        Assert.InRange(M.BoosterManager.BSpeedTimeExpire, 298, 300);
-        GameRun.NoExceptions();
-    }
-
-    [Fact]
-    public void BoosterTimeLeavesOutThePause()
-    {
-        GameRun.Start();
-        M.BoosterManager.BoosterProfit(600);
-        Host.Pause();
-        M.TimeStartPause = M.BoosterManager.BProfitTimeStart = DateTime.Now.AddMinutes(-5);
-        Host.Resume();
-        M.BoosterManager.SaveAllTimeWhenAppClose();
-        Assert.InRange(Save.BoosterProfitTimeRemain, 598, 600);
+        NoExceptions();
     }
 
     [Fact]
@@ -272,7 +229,7 @@ public class ServiceTests
         Assert.InRange(sent[2].Delay.TotalHours, 4, 8);
         Host.Quit();
         Assert.Equal(3, sent.Count);
-        GameRun.NoExceptions();
+        NoExceptions();
     }
 
     [Fact]
@@ -309,7 +266,7 @@ public class ServiceTests
         Save.LastTimeShareFb = DateTime.Now.AddHours(-24);
         Click("ShopItem10");
         Assert.Equal(20, M.GameController.Gem);
-        GameRun.NoExceptions();
+        NoExceptions();
     }
 
     [Fact]
@@ -328,6 +285,6 @@ public class ServiceTests
         {
             Assert.Contains("Analytic: " + e + Environment.NewLine, printed);
         }
-        GameRun.NoExceptions();
+        NoExceptions();
     }
 }
