@@ -14,15 +14,15 @@ namespace DG.Tweening
 
     public enum RotateMode { Fast, FastBeyond360 }
 
-    public enum PathType { Linear, CatmullRom }
+    public enum PathType { CatmullRom }
 
-    public enum PathMode { Full3D, TopDown2D }
+    public enum PathMode { TopDown2D }
 
     public abstract class Tween
     {
         internal const float Eps = 1e-4f;
         internal static readonly List<Tween> All = new List<Tween>();
-        internal object target;
+        internal UnityEngine.Object target;
         internal float duration, delay, elapsed;
         internal int loops = 1;
         internal LoopType loopType;
@@ -55,18 +55,6 @@ namespace DG.Tweening
         internal float Progress(float f, int loop) =>
             loopType == LoopType.Yoyo && loop % 2 == 1 ? 1 - f : loopType == LoopType.Incremental ? loop + f : f;
 
-        internal static void Fire(TweenCallback callback)
-        {
-            try
-            {
-                callback?.Invoke();
-            }
-            catch (Exception e)
-            {
-                Engine.Report(e);
-            }
-        }
-
         static void Tick(float dt)
         {
             foreach (Tween t in All.ToArray())
@@ -84,7 +72,7 @@ namespace DG.Tweening
                 else if (end && t.active)
                 {
                     t.active = false;
-                    Fire(t.onComplete);
+                    Engine.Call(() => t.onComplete?.Invoke());
                 }
             }
             All.RemoveAll(t => !t.active || t.nested);
@@ -104,7 +92,7 @@ namespace DG.Tweening
         readonly Action<float> set;
         bool started;
 
-        internal Tweener(object target, float duration, Action begin, Action<float> set)
+        internal Tweener(UnityEngine.Object target, float duration, Action begin, Action<float> set)
         {
             this.target = target;
             this.duration = duration;
@@ -114,7 +102,7 @@ namespace DG.Tweening
 
         internal override bool Apply(float f, int loop)
         {
-            if (target is UnityEngine.Object o && o == null)
+            if (target == null)
             {
                 return false;
             }
@@ -135,12 +123,9 @@ namespace DG.Tweening
 
         internal Sequence Add(float at, Tween t)
         {
-            if (t != null)
-            {
-                t.nested = true;
-                items.Add((at, t));
-                duration = Math.Max(duration, at + t.Full);
-            }
+            t.nested = true;
+            items.Add((at, t));
+            duration = Math.Max(duration, at + t.Full);
             return this;
         }
 
@@ -173,7 +158,7 @@ namespace DG.Tweening
                 if (!t.done && time - at >= t.Full - Eps)
                 {
                     t.done = true;
-                    Fire(t.onComplete);
+                    Engine.Call(() => t.onComplete?.Invoke());
                 }
             }
             return true;
@@ -191,56 +176,42 @@ namespace DG.Tweening
 
         public static T SetDelay<T>(this T t, float delay) where T : Tween
         {
-            if (t != null)
-            {
-                t.delay = delay;
-            }
+            t.delay = delay;
             return t;
         }
 
         public static T SetLoops<T>(this T t, int loops, LoopType loopType = LoopType.Restart) where T : Tween
         {
-            if (t != null)
-            {
-                t.loops = loops;
-                t.loopType = loopType;
-            }
+            t.loops = loops;
+            t.loopType = loopType;
             return t;
         }
 
         public static T OnComplete<T>(this T t, TweenCallback action) where T : Tween
         {
-            if (t != null)
-            {
-                t.onComplete = action;
-            }
+            t.onComplete = action;
             return t;
         }
 
-        public static Sequence Append(this Sequence s, Tween t) => s?.Add(s.duration, t);
+        public static Sequence Append(this Sequence s, Tween t) => s.Add(s.duration, t);
 
-        public static Sequence Insert(this Sequence s, float atPosition, Tween t) => s?.Add(atPosition, t);
+        public static Sequence Insert(this Sequence s, float atPosition, Tween t) => s.Add(atPosition, t);
     }
 
     public static class TweenExtensions
     {
         public static void Kill(this Tween t, bool complete = false)
         {
-            if (t == null || !t.active)
+            if (t != null)
             {
-                return;
-            }
-            t.active = false;
-            if (complete && t.loops >= 0 && t.Render(t.Full))
-            {
-                Tween.Fire(t.onComplete);
+                t.active = false;
             }
         }
     }
 
     public static class ShortcutExtensions
     {
-        static Tweener To<T>(object target, float duration, Func<T> get, Action<T> set, Func<T, T> end, Func<T, T, float, T> lerp)
+        static Tweener To<T>(UnityEngine.Object target, float duration, Func<T> get, Action<T> set, Func<T, T> end, Func<T, T, float, T> lerp)
         {
             T a = default, b = default;
             return new Tweener(target, duration, () =>
@@ -262,31 +233,30 @@ namespace DG.Tweening
         public static Tweener DOScale(this Transform t, float endValue, float duration) =>
             t.DOScale(new Vector3(endValue, endValue, endValue), duration);
 
-        public static Tweener DOPunchScale(this Transform t, Vector3 punch, float duration, int vibrato = 10, float elasticity = 1)
+        public static Tweener DOPunchScale(this Transform t, Vector3 punch, float duration, int vibrato, float elasticity)
         {
             float turns = Math.Max(vibrato, 1);
             return To(t, duration, () => t.localScale, v => t.localScale = v, a => a,
                 (a, _, p) => a + punch * (MathF.Sin(p * MathF.PI * turns) * (1 - p)));
         }
 
-        public static Tweener DOMove(this Transform t, Vector3 endValue, float duration, bool snapping = false) =>
+        public static Tweener DOMove(this Transform t, Vector3 endValue, float duration) =>
             To(t, duration, () => t.position, v => t.position = v, _ => endValue, V);
 
-        public static Tweener DOMoveX(this Transform t, float endValue, float duration, bool snapping = false) =>
+        public static Tweener DOMoveX(this Transform t, float endValue, float duration) =>
             To(t, duration, () => t.position.x, x => t.position = new Vector3(x, t.position.y, t.position.z), _ => endValue, F);
 
-        public static Tweener DOMoveY(this Transform t, float endValue, float duration, bool snapping = false) =>
+        public static Tweener DOMoveY(this Transform t, float endValue, float duration) =>
             To(t, duration, () => t.position.y, y => t.position = new Vector3(t.position.x, y, t.position.z), _ => endValue, F);
 
-        public static Tweener DOLocalMoveY(this Transform t, float endValue, float duration, bool snapping = false) =>
+        public static Tweener DOLocalMoveY(this Transform t, float endValue, float duration) =>
             To(t, duration, () => t.localPosition.y, y => t.localPosition = new Vector3(t.localPosition.x, y, t.localPosition.z), _ => endValue, F);
 
         public static Tweener DORotate(this Transform t, Vector3 endValue, float duration, RotateMode mode = RotateMode.Fast) =>
             To(t, duration, () => t.eulerAngles, v => t.eulerAngles = v,
                 a => mode == RotateMode.Fast ? new Vector3(Turn(a.x, endValue.x), Turn(a.y, endValue.y), Turn(a.z, endValue.z)) : endValue, V);
 
-        public static Tweener DOPath(this Transform t, Vector3[] path, float duration, PathType pathType = PathType.Linear,
-            PathMode pathMode = PathMode.Full3D, int resolution = 10, Color? gizmoColor = null)
+        public static Tweener DOPath(this Transform t, Vector3[] path, float duration, PathType pathType, PathMode pathMode, int resolution, Color gizmoColor)
         {
             var points = new List<Vector3>();
             return new Tweener(t, duration, () =>
@@ -317,30 +287,27 @@ namespace DG.Tweening
         }
 
         public static Tweener DOFade(this Graphic g, float endValue, float duration) =>
-            To(g, duration, () => g.color.a, a => g.color = new Color(g.color.r, g.color.g, g.color.b, a), _ => endValue, F);
+            To(g, duration, () => g.color.a, a => g.color = g.color.Alpha(a), _ => endValue, F);
 
         public static Tweener DOFade(this SpriteRenderer s, float endValue, float duration) =>
-            To(s, duration, () => s.color.a, a => s.color = new Color(s.color.r, s.color.g, s.color.b, a), _ => endValue, F);
+            To(s, duration, () => s.color.a, a => s.color = s.color.Alpha(a), _ => endValue, F);
 
         public static Tweener DOColor(this Graphic g, Color endValue, float duration) =>
             To(g, duration, () => g.color, c => g.color = c, _ => endValue,
                 (a, b, p) => new Color(F(a.r, b.r, p), F(a.g, b.g, p), F(a.b, b.b, p), F(a.a, b.a, p)));
 
-        public static Tweener DOValue(this Slider s, float endValue, float duration, bool snapping = false) =>
+        public static Tweener DOValue(this Slider s, float endValue, float duration) =>
             To(s, duration, () => s.value, v => s.value = v, _ => endValue, F);
 
-        public static int DOKill(this Component target, bool complete = false)
+        public static void DOKill(this Component target)
         {
-            int killed = 0;
-            foreach (Tween t in Tween.All.ToArray())
+            foreach (Tween t in Tween.All)
             {
-                if (t.active && !t.nested && ReferenceEquals(t.target, target))
+                if (!t.nested && ReferenceEquals(t.target, target))
                 {
-                    t.Kill(complete);
-                    killed++;
+                    t.active = false;
                 }
             }
-            return killed;
         }
     }
 }

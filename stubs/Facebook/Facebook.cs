@@ -12,7 +12,7 @@ namespace Facebook.Unity
 
     public delegate void FacebookDelegate<T>(T result) where T : IResult;
 
-    public enum HttpMethod { GET, POST, DELETE }
+    public enum HttpMethod { GET }
 
     public interface IResult
     {
@@ -24,7 +24,6 @@ namespace Facebook.Unity
 
     public interface ILoginResult : IResult
     {
-        AccessToken AccessToken { get; }
     }
 
     public interface IGraphResult : IResult
@@ -48,7 +47,6 @@ namespace Facebook.Unity
         public IDictionary<string, object> ResultDictionary { get; }
         public string RawResult { get; }
         public bool Cancelled => false;
-        public AccessToken AccessToken => AccessToken.CurrentAccessToken;
 
         public override string ToString() => RawResult;
     }
@@ -56,7 +54,6 @@ namespace Facebook.Unity
     public class AccessToken
     {
         public static AccessToken CurrentAccessToken { get; internal set; }
-        public string TokenString { get; internal set; }
         public string UserId { get; internal set; }
     }
 
@@ -68,23 +65,22 @@ namespace Facebook.Unity
         public static bool IsLoggedIn => AccessToken.CurrentAccessToken != null;
         public static string AppId => "local";
 
-        public static void Init(InitDelegate onInitComplete = null, HideUnityDelegate onHideUnity = null, string authResponse = null)
+        public static void Init(InitDelegate onInitComplete, HideUnityDelegate onHideUnity = null)
         {
             IsInitialized = true;
-            onInitComplete?.Invoke();
+            onInitComplete();
         }
 
         public static void ActivateApp() => Debug.Log("Facebook: app activated");
 
-        public static void LogInWithReadPermissions(IEnumerable<string> permissions = null, FacebookDelegate<ILoginResult> callback = null)
+        public static void LogInWithReadPermissions(IEnumerable<string> permissions, FacebookDelegate<ILoginResult> callback)
         {
-            AccessToken.CurrentAccessToken = new AccessToken { UserId = "local-" + Name, TokenString = Guid.NewGuid().ToString("N") };
+            AccessToken.CurrentAccessToken = new AccessToken { UserId = "local-" + Name };
             Debug.Log("Facebook: signed in as " + Name);
-            callback?.Invoke(new Result(new Dictionary<string, object>
+            callback(new Result(new Dictionary<string, object>
             {
-                ["access_token"] = AccessToken.CurrentAccessToken.TokenString,
-                ["user_id"] = AccessToken.CurrentAccessToken.UserId,
-                ["granted_permissions"] = permissions == null ? "" : string.Join(",", permissions)
+                ["access_token"] = Guid.NewGuid().ToString("N"),
+                ["user_id"] = AccessToken.CurrentAccessToken.UserId
             }));
         }
 
@@ -94,7 +90,7 @@ namespace Facebook.Unity
             Debug.Log("Facebook: signed out");
         }
 
-        public static void API(string query, HttpMethod method, FacebookDelegate<IGraphResult> callback = null, IDictionary<string, string> formData = null)
+        public static void API(string query, HttpMethod method, FacebookDelegate<IGraphResult> callback)
         {
             Result result;
             if (!IsLoggedIn)
@@ -114,14 +110,13 @@ namespace Facebook.Unity
                     ["first_name"] = Name.Split(' ', '.', '_')[0]
                 });
             }
-            callback?.Invoke(result);
+            callback(result);
         }
 
-        public static void ShareLink(Uri contentURL = null, string contentTitle = "", string contentDescription = "", Uri photoURL = null,
-            FacebookDelegate<IShareResult> callback = null)
+        public static void ShareLink(Uri contentURL, string contentTitle, string contentDescription, Uri photoURL, FacebookDelegate<IShareResult> callback)
         {
             Debug.Log("Facebook: shared " + contentURL);
-            callback?.Invoke(new Result(new Dictionary<string, object> { ["postId"] = Guid.NewGuid().ToString("N") }));
+            callback(new Result(new Dictionary<string, object> { ["postId"] = Guid.NewGuid().ToString("N") }));
         }
 
         [System.Runtime.CompilerServices.ModuleInitializer]

@@ -41,7 +41,7 @@ namespace Pathfinding
             reachedEndOfPath = Vector3.Distance(transform.position, end) <= Reach;
         }
 
-        protected virtual void Update()
+        void Update()
         {
             if (!canMove || !hasPath)
             {

@@ -3,13 +3,13 @@ using System.Collections.Generic;
 
 namespace UnityEngine.Purchasing
 {
-    public enum ProductType { Consumable, NonConsumable, Subscription }
+    public enum ProductType { Consumable }
 
-    public enum InitializationFailureReason { PurchasingUnavailable, NoProductsAvailable, AppNotKnown }
+    public enum InitializationFailureReason { PurchasingUnavailable }
 
-    public enum PurchaseFailureReason { PurchasingUnavailable, ExistingPurchasePending, ProductUnavailable, SignatureInvalid, UserCancelled, PaymentDeclined, DuplicateTransaction, Unknown }
+    public enum PurchaseFailureReason { PaymentDeclined }
 
-    public enum PurchaseProcessingResult { Complete, Pending }
+    public enum PurchaseProcessingResult { Complete }
 
     public interface IPurchasingModule
     {
@@ -26,27 +26,16 @@ namespace UnityEngine.Purchasing
 
     public class ProductDefinition
     {
-        internal ProductDefinition(string id, ProductType type)
-        {
-            this.id = id;
-            this.type = type;
-        }
+        internal ProductDefinition(string id) => this.id = id;
 
         public string id { get; }
-        public ProductType type { get; }
-    }
-
-    public class ProductMetadata
-    {
-        public string localizedPriceString { get; } = "";
     }
 
     public class Product
     {
-        internal Product(ProductDefinition definition) => this.definition = definition;
+        internal Product(string id) => definition = new ProductDefinition(id);
 
         public ProductDefinition definition { get; }
-        public ProductMetadata metadata { get; } = new ProductMetadata();
         public bool availableToPurchase => true;
     }
 
@@ -54,20 +43,18 @@ namespace UnityEngine.Purchasing
     {
         internal readonly List<Product> list = new List<Product>();
 
-        public Product[] all => list.ToArray();
-
         public Product WithID(string id) => list.Find(p => p.definition.id == id);
     }
 
     public class ConfigurationBuilder
     {
-        internal readonly List<ProductDefinition> products = new List<ProductDefinition>();
+        internal readonly List<string> products = new List<string>();
 
-        public static ConfigurationBuilder Instance(IPurchasingModule first, params IPurchasingModule[] rest) => new ConfigurationBuilder();
+        public static ConfigurationBuilder Instance(IPurchasingModule module) => new ConfigurationBuilder();
 
         public ConfigurationBuilder AddProduct(string id, ProductType type)
         {
-            products.Add(new ProductDefinition(id, type));
+            products.Add(id);
             return this;
         }
     }
@@ -87,7 +74,6 @@ namespace UnityEngine.Purchasing
 
     public interface IStoreListener
     {
-        void OnInitializeFailed(InitializationFailureReason error);
         PurchaseProcessingResult ProcessPurchase(PurchaseEventArgs e);
         void OnPurchaseFailed(Product i, PurchaseFailureReason p);
         void OnInitialized(IStoreController controller, IExtensionProvider extensions);
@@ -98,7 +84,7 @@ namespace UnityEngine.Purchasing
         public static void Initialize(IStoreListener listener, ConfigurationBuilder builder)
         {
             var store = new Store(listener);
-            builder.products.ForEach(d => store.products.list.Add(new Product(d)));
+            builder.products.ForEach(id => store.products.list.Add(new Product(id)));
             Engine.Later(() => listener.OnInitialized(store, store));
         }
 
@@ -112,7 +98,7 @@ namespace UnityEngine.Purchasing
 
             public void InitiatePurchase(Product product)
             {
-                Debug.Log("Store: no payment taken for " + product?.definition.id);
+                Debug.Log("Store: no payment taken for " + product.definition.id);
                 Engine.Later(() => listener.OnPurchaseFailed(product, PurchaseFailureReason.PaymentDeclined));
             }
         }

@@ -25,13 +25,10 @@ namespace SimpleJSON
         public JSONNode this[int aIndex] => new JSONNode(token is JArray a && aIndex >= 0 && aIndex < a.Count ? a[aIndex] : null);
         public int Count => token is JContainer c ? c.Count : 0;
         public bool IsArray => token is JArray;
-        public string Value => token is JValue v ? Convert.ToString(v.Value, CultureInfo.InvariantCulture) : null;
-        public double AsDouble => double.TryParse(Value, NumberStyles.Float, CultureInfo.InvariantCulture, out double d) ? d : 0;
+        public double AsDouble => double.TryParse(this, NumberStyles.Float, CultureInfo.InvariantCulture, out double d) ? d : 0;
         public float AsFloat => (float)AsDouble;
         public int AsInt => (int)AsDouble;
 
-        public static implicit operator string(JSONNode d) => d?.Value;
-
-        public override string ToString() => token?.ToString(Formatting.None) ?? "";
+        public static implicit operator string(JSONNode d) => d.token is JValue v ? Convert.ToString(v.Value, CultureInfo.InvariantCulture) : null;
     }
 }

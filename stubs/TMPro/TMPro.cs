@@ -1,5 +1,4 @@
 // Stand-in for TextMesh Pro (TMPro): text components keeping their text and colour; nothing is drawn.
-using UnityEngine;
 using UnityEngine.UI;
 
 namespace TMPro
@@ -8,11 +7,7 @@ namespace TMPro
     {
         public string text { get; set; } = "";
 
-        public float alpha
-        {
-            get => color.a;
-            set => color = new Color(color.r, color.g, color.b, value);
-        }
+        public float alpha { get => color.a; set => color = color.Alpha(value); }
     }
 
     public class TextMeshPro : TMP_Text

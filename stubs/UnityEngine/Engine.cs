@@ -14,10 +14,10 @@ namespace UnityEngine
         static readonly Dictionary<(Type, string, int), MethodInfo> methods = new Dictionary<(Type, string, int), MethodInfo>();
 
         internal static readonly List<GameObject> objects = new List<GameObject>();
-        internal static readonly List<Object> destroyQueue = new List<Object>();
+        internal static readonly List<GameObject> destroyQueue = new List<GameObject>();
         static readonly List<MonoBehaviour> behaviours = new List<MonoBehaviour>(), fixedUpdates = new List<MonoBehaviour>(),
             updates = new List<MonoBehaviour>(), guis = new List<MonoBehaviour>();
-        static List<MonoBehaviour> starting = new List<MonoBehaviour>(), spare = new List<MonoBehaviour>(), pendingAwake = new List<MonoBehaviour>();
+        static List<MonoBehaviour> starting = new List<MonoBehaviour>(), pendingAwake = new List<MonoBehaviour>();
         static readonly List<Coroutine> routines = new List<Coroutine>();
         static readonly List<Invoker> invokes = new List<Invoker>();
         static List<Action> later = new List<Action>();
@@ -33,84 +33,48 @@ namespace UnityEngine
             public Action call;
             public double next;
             public float rate;
-            public bool cancelled;
         }
 
-        public static int Frame { get; private set; }
+        static int frame;
         public static int ExceptionCount { get; private set; }
-        public static event Action<float> OnTick;
-        public static event Action OnReset;
+        internal static event Action<float> OnTick;
+        internal static event Action OnReset;
 
-        public static void Later(Action action) => later.Add(action);
+        internal static void Later(Action action) => later.Add(action);
 
         public static void RegisterScene(string name, Action build) => scenes[name] = build;
 
-        public static void RegisterPrefab(string path, Func<GameObject> build)
-        {
-            if (prefabs.TryGetValue(path, out GameObject prefab))
-            {
-                prefab.builder = build;
-            }
-            else
-            {
-                prefabs[path] = new GameObject(path.Substring(path.LastIndexOf('/') + 1), build);
-            }
-        }
+        public static void RegisterPrefab(string path, Func<GameObject> build) =>
+            prefabs[path] = new GameObject(path.Substring(path.LastIndexOf('/') + 1), build);
 
-        public static IReadOnlyList<GameObject> Roots
-        {
-            get
-            {
-                var roots = new List<GameObject>();
-                foreach (GameObject go in objects)
-                {
-                    if (!go.destroyed && go.tr.parentT == null)
-                    {
-                        roots.Add(go);
-                    }
-                }
-                return roots;
-            }
-        }
+        public static List<GameObject> Roots => objects.FindAll(go => !go.destroyed && go.tr.parentT == null);
 
-        public static void Report(Exception e)
+        // Runs a script callback; an exception is printed and counted, and the loop goes on.
+        internal static void Call(Action action)
         {
-            while (e is TargetInvocationException && e.InnerException != null)
-            {
-                e = e.InnerException;
-            }
-            ExceptionCount++;
-            Console.WriteLine($"Exception: {e.GetType().Name}: {e.Message}");
-            string[] lines = (e.StackTrace ?? "").Split('\n');
-            for (int i = 0; i < lines.Length && i < 4; i++)
-            {
-                Console.WriteLine(lines[i].TrimEnd());
-            }
-        }
-
-        static void Call(Action action)
-        {
-            if (action == null)
-            {
-                return;
-            }
             try
             {
-                action();
+                action?.Invoke();
             }
             catch (Exception e)
             {
-                Report(e);
+                while (e is TargetInvocationException && e.InnerException != null)
+                {
+                    e = e.InnerException;
+                }
+                ExceptionCount++;
+                Console.WriteLine($"Exception: {e.GetType().Name}: {e.Message}");
+                string[] lines = (e.StackTrace ?? "").Split('\n');
+                for (int i = 0; i < lines.Length && i < 4; i++)
+                {
+                    Console.WriteLine(lines[i].TrimEnd());
+                }
             }
         }
 
         public static void Reset()
         {
-            foreach (GameObject go in objects)
-            {
-                go.destroyed = true;
-                go.components.ForEach(c => c.destroyed = true);
-            }
+            objects.ForEach(Kill);
             objects.Clear();
             behaviours.Clear();
             fixedUpdates.Clear();
@@ -125,7 +89,7 @@ namespace UnityEngine
             pendingScene = null;
             building = 0;
             dirty = false;
-            Frame = 0;
+            frame = 0;
             ExceptionCount = 0;
             Time.Reset();
             PlayerPrefs.Forget();
@@ -143,11 +107,10 @@ namespace UnityEngine
 
         public static void Step()
         {
-            Frame++;
+            frame++;
             Time.deltaTime = FixedStep * Time.timeScale;
             Time.unscaledDeltaTime = FixedStep;
             Time.now += Time.deltaTime;
-            Time.unscaledNow += FixedStep;
             if (later.Count > 0)
             {
                 List<Action> run = later;
@@ -160,14 +123,7 @@ namespace UnityEngine
             Pass(updates, UpdateCall);
             ResumePass(false);
             InvokePass();
-            try
-            {
-                OnTick?.Invoke(Time.deltaTime);
-            }
-            catch (Exception e)
-            {
-                Report(e);
-            }
+            Call(() => OnTick?.Invoke(Time.deltaTime));
             GUI.Labels.Clear();
             Pass(guis, OnGUICall);
             ResumePass(true);
@@ -183,14 +139,7 @@ namespace UnityEngine
             {
                 if (b.awakened && !b.destroyed && b.enabled && b.go.activeInHierarchy && FindMethod(b.GetType(), message, args.Length) is MethodInfo m)
                 {
-                    try
-                    {
-                        m.Invoke(b, args);
-                    }
-                    catch (Exception e)
-                    {
-                        Report(e);
-                    }
+                    Call(() => m.Invoke(b, args));
                 }
             }
         }
@@ -222,12 +171,12 @@ namespace UnityEngine
             return m != null && m.ReturnType == typeof(void) ? (Action)m.CreateDelegate(typeof(Action), b) : null;
         }
 
-        internal static T Build<T>(Func<T> build)
+        internal static void Build(Action build)
         {
             building++;
             try
             {
-                return build();
+                build();
             }
             finally
             {
@@ -319,13 +268,8 @@ namespace UnityEngine
 
         static void StartPass()
         {
-            if (starting.Count == 0)
-            {
-                return;
-            }
             List<MonoBehaviour> list = starting;
-            starting = spare;
-            spare = list;
+            starting = new List<MonoBehaviour>();
             foreach (MonoBehaviour b in list)
             {
                 if (b.destroyed)
@@ -340,7 +284,6 @@ namespace UnityEngine
                 b.started = true;
                 Call(b.calls[StartCall]);
             }
-            list.Clear();
         }
 
         static void Pass(List<MonoBehaviour> list, int call)
@@ -380,7 +323,7 @@ namespace UnityEngine
         {
             if (!owner.go.activeInHierarchy)
             {
-                Debug.LogError($"Coroutine couldn't be started because the the game object '{owner.name}' is inactive!");
+                Debug.Log($"Coroutine couldn't be started because the the game object '{owner.name}' is inactive!");
                 return null;
             }
             var c = new Coroutine { owner = owner, routine = routine };
@@ -402,17 +345,9 @@ namespace UnityEngine
 
         static void Advance(Coroutine c)
         {
-            c.frame = Frame;
-            bool more;
-            try
-            {
-                more = c.routine.MoveNext();
-            }
-            catch (Exception e)
-            {
-                Report(e);
-                more = false;
-            }
+            c.frame = frame;
+            bool more = false;
+            Call(() => more = c.routine.MoveNext());
             if (c.done || !more)
             {
                 c.done = true;
@@ -432,7 +367,7 @@ namespace UnityEngine
             for (int i = 0; i < n; i++)
             {
                 Coroutine c = routines[i];
-                if (c.done || (c.wait is WaitForEndOfFrame) != endOfFrame || (!endOfFrame && c.frame == Frame))
+                if (c.done || (c.wait is WaitForEndOfFrame) != endOfFrame || (!endOfFrame && c.frame == frame))
                 {
                     continue;
                 }
@@ -440,7 +375,6 @@ namespace UnityEngine
                 {
                     WaitForSeconds _ => Time.now + Epsilon >= c.until,
                     CustomYieldInstruction y => !y.keepWaiting,
-                    Coroutine other => other.done,
                     _ => true
                 };
                 if (ready)
@@ -450,27 +384,8 @@ namespace UnityEngine
             }
         }
 
-        internal static void InvokeRepeating(MonoBehaviour owner, string name, float time, float rate)
-        {
-            MethodInfo m = FindMethod(owner.GetType(), name, 0);
-            if (m == null)
-            {
-                Debug.LogError($"Trying to Invoke method: {owner.GetType().Name}.{name} couldn't be called.");
-                return;
-            }
-            invokes.Add(new Invoker { owner = owner, call = (Action)m.CreateDelegate(typeof(Action), owner), next = Time.now + time, rate = rate });
-        }
-
-        internal static void CancelInvoke(MonoBehaviour owner)
-        {
-            foreach (Invoker v in invokes)
-            {
-                if (v.owner == owner)
-                {
-                    v.cancelled = true;
-                }
-            }
-        }
+        internal static void InvokeRepeating(MonoBehaviour owner, string name, float time, float rate) =>
+            invokes.Add(new Invoker { owner = owner, call = Bind(owner, name), next = Time.now + time, rate = rate });
 
         static void InvokePass()
         {
@@ -478,10 +393,9 @@ namespace UnityEngine
             for (int i = 0; i < n; i++)
             {
                 Invoker v = invokes[i];
-                while (!v.cancelled && !v.owner.destroyed && Time.now + Epsilon >= v.next)
+                while (!v.owner.destroyed && Time.now + Epsilon >= v.next)
                 {
                     v.next += v.rate;
-                    v.cancelled = v.rate <= 0;
                     if (v.owner.enabled && v.owner.go.activeInHierarchy)
                     {
                         Call(v.call);
@@ -492,23 +406,7 @@ namespace UnityEngine
 
         static void ApplyDestroy()
         {
-            foreach (Object o in destroyQueue)
-            {
-                if (o is Component c && !(o is Transform))
-                {
-                    c.destroyed = true;
-                    c.go.components.Remove(c);
-                    dirty = true;
-                }
-                else if ((o as GameObject ?? (o as Transform)?.go) is GameObject go)
-                {
-                    Kill(go);
-                }
-                else
-                {
-                    o.destroyed = true;
-                }
-            }
+            destroyQueue.ForEach(Kill);
             destroyQueue.Clear();
         }
 
@@ -537,30 +435,13 @@ namespace UnityEngine
                 return;
             }
             pendingScene = null;
-            foreach (GameObject go in objects.ToArray())
-            {
-                if (!go.destroyed && go.tr.parentT == null && !go.keep)
-                {
-                    Kill(go);
-                }
-            }
+            Roots.FindAll(go => !go.keep).ForEach(Kill);
             if (!scenes.TryGetValue(name, out Action build))
             {
-                Debug.LogError($"Scene '{name}' couldn't be loaded because it has not been added to the build settings.");
+                Debug.Log($"Scene '{name}' couldn't be loaded because it has not been added to the build settings.");
                 return;
             }
-            try
-            {
-                Build(() =>
-                {
-                    build();
-                    return true;
-                });
-            }
-            catch (Exception e)
-            {
-                Report(e);
-            }
+            Call(() => Build(build));
         }
 
         static void Cleanup()
@@ -578,24 +459,21 @@ namespace UnityEngine
                 routines.ForEach(c => c.done |= c.owner.destroyed);
             }
             routines.RemoveAll(c => c.done);
-            invokes.RemoveAll(v => v.cancelled || v.owner.destroyed);
+            invokes.RemoveAll(v => v.owner.destroyed);
         }
     }
 
     public static class Time
     {
-        internal static double now, unscaledNow;
+        internal static double now;
 
         public static float deltaTime { get; internal set; }
         public static float unscaledDeltaTime { get; internal set; }
-        public static float time => (float)now;
-        public static float unscaledTime => (float)unscaledNow;
         public static float timeScale { get; set; } = 1;
-        public static int frameCount => Engine.Frame;
 
         internal static void Reset()
         {
-            now = unscaledNow = 0;
+            now = 0;
             deltaTime = unscaledDeltaTime = 0;
             timeScale = 1;
         }

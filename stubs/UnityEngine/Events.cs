@@ -12,17 +12,8 @@ namespace UnityEngine.Events
         readonly List<UnityAction> calls = new List<UnityAction>();
 
         public void AddListener(UnityAction call) => calls.Add(call);
-        public void RemoveListener(UnityAction call) => calls.Remove(call);
-        public void RemoveAllListeners() => calls.Clear();
 
-        public void Invoke()
-        {
-            foreach (UnityAction call in calls.ToArray())
-            {
-                try { call(); }
-                catch (Exception e) { Engine.Report(e); }
-            }
-        }
+        public void Invoke() => Array.ForEach(calls.ToArray(), call => Engine.Call(() => call()));
     }
 
     public class UnityEvent<T0>
@@ -30,16 +21,7 @@ namespace UnityEngine.Events
         readonly List<UnityAction<T0>> calls = new List<UnityAction<T0>>();
 
         public void AddListener(UnityAction<T0> call) => calls.Add(call);
-        public void RemoveListener(UnityAction<T0> call) => calls.Remove(call);
-        public void RemoveAllListeners() => calls.Clear();
 
-        public void Invoke(T0 arg0)
-        {
-            foreach (UnityAction<T0> call in calls.ToArray())
-            {
-                try { call(arg0); }
-                catch (Exception e) { Engine.Report(e); }
-            }
-        }
+        public void Invoke(T0 arg0) => Array.ForEach(calls.ToArray(), call => Engine.Call(() => call(arg0)));
     }
 }

@@ -3,7 +3,7 @@ using System.Collections.Generic;
 
 namespace UnityEngine
 {
-    public enum TextAnchor { UpperLeft, UpperCenter, UpperRight, MiddleLeft, MiddleCenter, MiddleRight, LowerLeft, LowerCenter, LowerRight }
+    public enum TextAnchor { UpperLeft }
 
     public class GUIStyleState
     {
@@ -21,7 +21,6 @@ namespace UnityEngine
     {
         public static List<string> Labels { get; } = new List<string>();
 
-        public static void Label(Rect position, string text) => Labels.Add(text);
         public static void Label(Rect position, string text, GUIStyle style) => Labels.Add(text);
 
         [System.Runtime.CompilerServices.ModuleInitializer]

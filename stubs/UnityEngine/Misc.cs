@@ -1,4 +1,4 @@
-// Stand-ins for Unity's Debug, Application, Screen, Display, art and sound assets (blank) and inspector attributes.
+// Stand-ins for Unity's Debug, Application, Screen, Display, Sprite (blank) and inspector attributes.
 using System;
 
 namespace UnityEngine
@@ -6,8 +6,6 @@ namespace UnityEngine
     public static class Debug
     {
         public static void Log(object message) => Console.WriteLine(message);
-        public static void LogWarning(object message) => Console.WriteLine(message);
-        public static void LogError(object message) => Console.WriteLine(message);
     }
 
     public static class Application
@@ -21,13 +19,12 @@ namespace UnityEngine
         public static int width => 720;
         public static int height => 1280;
         public static float dpi => 320;
-        public static int sleepTimeout { get; set; } = SleepTimeout.SystemSetting;
+        public static int sleepTimeout { get; set; }
     }
 
     public static class SleepTimeout
     {
         public const int NeverSleep = -1;
-        public const int SystemSetting = -2;
     }
 
     public class Display
@@ -40,26 +37,19 @@ namespace UnityEngine
     {
     }
 
-    public class AudioClip : Object
-    {
-    }
-
-    [AttributeUsage(AttributeTargets.Field)]
     public sealed class HideInInspector : Attribute
     {
     }
 
-    [AttributeUsage(AttributeTargets.Field)]
     public sealed class SerializeField : Attribute
     {
     }
 
-    [AttributeUsage(AttributeTargets.Field, AllowMultiple = true)]
     public sealed class HeaderAttribute : Attribute
     {
-        public HeaderAttribute(string header) => this.header = header;
-
-        public readonly string header;
+        public HeaderAttribute(string header)
+        {
+        }
     }
 }
 

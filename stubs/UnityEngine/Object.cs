@@ -2,6 +2,7 @@
 using System;
 using System.Collections;
 using System.Collections.Generic;
+using System.Linq;
 
 namespace UnityEngine
 {
@@ -18,12 +19,9 @@ namespace UnityEngine
         }
 
         public static bool operator !=(Object a, Object b) => !(a == b);
-        public static implicit operator bool(Object o) => o != null;
-        public override bool Equals(object other) => ReferenceEquals(this, other);
-        public override int GetHashCode() => base.GetHashCode();
         public override string ToString() => $"{name} ({GetType().FullName})";
 
-        public static void Destroy(Object obj)
+        public static void Destroy(GameObject obj)
         {
             if (obj != null)
             {
@@ -31,39 +29,27 @@ namespace UnityEngine
             }
         }
 
-        public static void DontDestroyOnLoad(Object target)
-        {
-            GameObject go = target as GameObject ?? (target as Component)?.gameObject;
-            if (go != null)
-            {
-                go.keep = true;
-            }
-        }
+        public static void DontDestroyOnLoad(Component target) => target.go.keep = true;
 
         // Prefabs only: runs the registered builder and names the copy "Name(Clone)".
-        public static T Instantiate<T>(T original) where T : Object
+        public static GameObject Instantiate(GameObject original)
         {
             if (original == null)
             {
                 throw new ArgumentException("The Object you want to instantiate is null.");
             }
-            if (!(original is GameObject prefab) || prefab.builder == null)
-            {
-                throw new NotSupportedException("Only prefabs can be instantiated here: " + original.name);
-            }
-            return Engine.Build(() =>
-            {
-                GameObject copy = prefab.builder();
-                copy.name = prefab.name + "(Clone)";
-                return copy;
-            }) as T;
+            GameObject copy = null;
+            Engine.Build(() => (copy = original.builder()).name = original.name + "(Clone)");
+            return copy;
         }
 
-        public static T FindObjectOfType<T>() where T : Object
+        public static T FindObjectOfType<T>() where T : Object => Find<T>(_ => true);
+
+        internal static T Find<T>(Predicate<T> match) where T : Object
         {
             foreach (GameObject go in Engine.objects)
             {
-                if (!go.destroyed && go.activeInHierarchy && go.GetComponent<T>() is T found)
+                if (!go.destroyed && go.activeInHierarchy && go.GetComponent<T>() is T found && match(found))
                 {
                     return found;
                 }
@@ -137,34 +123,9 @@ namespace UnityEngine
             }
         }
 
-        public bool CompareTag(string value) => tag == value;
-
-        public T GetComponent<T>()
-        {
-            foreach (Component c in components)
-            {
-                if (c is T t)
-                {
-                    return t;
-                }
-            }
-            return default;
-        }
-
+        public T GetComponent<T>() => components.OfType<T>().FirstOrDefault();
         public Component GetComponent(Type type) => components.Find(type.IsInstanceOfType);
-
-        public T[] GetComponents<T>()
-        {
-            var found = new List<T>();
-            foreach (Component c in components)
-            {
-                if (c is T t)
-                {
-                    found.Add(t);
-                }
-            }
-            return found.ToArray();
-        }
+        public T[] GetComponents<T>() => components.OfType<T>().ToArray();
 
         public T GetComponentInChildren<T>(bool includeInactive = false) =>
             includeInactive || activeInHierarchy ? Search<T>(includeInactive) : default;
@@ -229,7 +190,6 @@ namespace UnityEngine
         public GameObject gameObject => go;
         public Transform transform => go.tr;
         public override string name { get => go.name; set => go.name = value; }
-        public string tag { get => go.tag; set => go.tag = value; }
         public bool CompareTag(string value) => go.tag == value;
         public T GetComponent<T>() => go.GetComponent<T>();
         public T GetComponentInChildren<T>(bool includeInactive = false) => go.GetComponentInChildren<T>(includeInactive);
@@ -249,13 +209,9 @@ namespace UnityEngine
 
         public void StopCoroutine(IEnumerator routine) => Engine.StopCoroutines(c => c.owner == this && c.routine == routine);
 
-        public void StopCoroutine(Coroutine routine) => Engine.StopCoroutines(c => c == routine);
-
         public void StopAllCoroutines() => Engine.StopCoroutines(c => c.owner == this);
 
         public void InvokeRepeating(string methodName, float time, float repeatRate) => Engine.InvokeRepeating(this, methodName, time, repeatRate);
-
-        public void CancelInvoke() => Engine.CancelInvoke(this);
 
         public static void print(object message) => Debug.Log(message);
     }

@@ -8,45 +8,25 @@ namespace UnityEngine
     {
         internal static readonly List<Collider2D> All = new List<Collider2D>();
 
-        public Vector2 offset { get; set; }
-
         protected Collider2D() => All.Add(this);
 
         public abstract Bounds bounds { get; }
-        public abstract bool OverlapPoint(Vector2 point);
 
-        // Distance along the unit direction d at which the ray from o enters the shape, or -1.
+        // Distance along the unit direction d (zero: the point o only) at which the ray from o enters the shape, or -1.
         internal abstract float Enter(Vector2 o, Vector2 d);
-
-        protected Vector3 LossyScale
-        {
-            get
-            {
-                Vector3 s = Vector3.one;
-                for (Transform t = transform; t != null; t = t.parent)
-                {
-                    s = Vector3.Scale(s, t.localScale);
-                }
-                return s;
-            }
-        }
-
-        protected Vector3 Center => transform.position + transform.rotation * Vector3.Scale(offset, LossyScale);
     }
 
     public class CircleCollider2D : Collider2D
     {
         public float radius { get; set; } = 0.5f;
 
-        float WorldRadius => radius * Math.Max(Math.Abs(LossyScale.x), Math.Abs(LossyScale.y));
+        float WorldRadius => radius * Math.Max(Math.Abs(transform.LossyScale.x), Math.Abs(transform.LossyScale.y));
 
-        public override Bounds bounds => new Bounds(Center, new Vector3(2 * WorldRadius, 2 * WorldRadius, 0));
-
-        public override bool OverlapPoint(Vector2 point) => Vector2.Distance(point, Center) <= WorldRadius;
+        public override Bounds bounds => new Bounds(transform.position, new Vector3(2 * WorldRadius, 2 * WorldRadius, 0));
 
         internal override float Enter(Vector2 o, Vector2 d)
         {
-            Vector2 oc = o - (Vector2)Center;
+            Vector2 oc = o - (Vector2)transform.position;
             float r = WorldRadius, b = oc.x * d.x + oc.y * d.y, c = oc.sqrMagnitude - r * r;
             if (c <= 0)
             {
@@ -57,35 +37,25 @@ namespace UnityEngine
         }
     }
 
-    // Taken as its bounding box: size (default 1x1) scaled by the object's scale.
+    // Taken as a 1x1 box scaled by the object's scale.
     public class PolygonCollider2D : Collider2D
     {
-        public Vector2 size { get; set; } = Vector2.one;
-
         public override Bounds bounds
         {
             get
             {
-                Vector3 s = Vector3.Scale(size, LossyScale);
-                return new Bounds(Center, new Vector3(Math.Abs(s.x), Math.Abs(s.y), 0));
+                Vector3 s = transform.LossyScale;
+                return new Bounds(transform.position, new Vector3(Math.Abs(s.x), Math.Abs(s.y), 0));
             }
-        }
-
-        public override bool OverlapPoint(Vector2 p)
-        {
-            Bounds b = bounds;
-            return p.x >= b.min.x && p.x <= b.max.x && p.y >= b.min.y && p.y <= b.max.y;
         }
 
         internal override float Enter(Vector2 o, Vector2 d)
         {
             Bounds b = bounds;
             float tMin = 0, tMax = float.PositiveInfinity;
-            for (int i = 0; i < 2; i++)
+            foreach (var (oi, di, lo, hi) in new[] { (o.x, d.x, b.min.x, b.max.x), (o.y, d.y, b.min.y, b.max.y) })
             {
-                float oi = i == 0 ? o.x : o.y, di = i == 0 ? d.x : d.y;
-                float lo = i == 0 ? b.min.x : b.min.y, hi = i == 0 ? b.max.x : b.max.y;
-                if (Math.Abs(di) < 1e-9f)
+                if (di == 0)
                 {
                     if (oi < lo || oi > hi)
                     {
@@ -104,7 +74,6 @@ namespace UnityEngine
     public struct RaycastHit2D
     {
         public Collider2D collider { get; internal set; }
-        public Vector2 point { get; internal set; }
         public Transform transform => collider != null ? collider.transform : null;
     }
 
@@ -112,7 +81,6 @@ namespace UnityEngine
     {
         public const int DefaultRaycastLayers = ~(1 << 2);
 
-        // A zero direction tests the origin point only.
         public static RaycastHit2D Raycast(Vector2 origin, Vector2 direction, float distance = float.PositiveInfinity, int layerMask = DefaultRaycastLayers)
         {
             Collider2D.All.RemoveAll(c => c == null);
@@ -125,11 +93,11 @@ namespace UnityEngine
                 {
                     continue;
                 }
-                float t = d == Vector2.zero ? (c.OverlapPoint(origin) ? 0 : -1) : c.Enter(origin, d);
+                float t = c.Enter(origin, d);
                 if (t >= 0 && t <= distance && t < bestT)
                 {
                     bestT = t;
-                    best = new RaycastHit2D { collider = c, point = origin + d * t };
+                    best.collider = c;
                 }
             }
             return best;

@@ -8,7 +8,7 @@ namespace UnityEngine
 {
     public static class PlayerPrefs
     {
-        static Dictionary<string, object> data;
+        static Dictionary<string, string> data;
 
         static string FilePath
         {
@@ -23,31 +23,16 @@ namespace UnityEngine
             }
         }
 
-        static Dictionary<string, object> Data
-        {
-            get
-            {
-                if (data == null)
-                {
-                    string file = FilePath;
-                    data = File.Exists(file) ? JsonConvert.DeserializeObject<Dictionary<string, object>>(File.ReadAllText(file)) : null;
-                    data ??= new Dictionary<string, object>();
-                }
-                return data;
-            }
-        }
+        static Dictionary<string, string> Data => data ??= File.Exists(FilePath)
+            ? JsonConvert.DeserializeObject<Dictionary<string, string>>(File.ReadAllText(FilePath))
+            : new Dictionary<string, string>();
 
         public static bool HasKey(string key) => Data.ContainsKey(key);
-        public static string GetString(string key, string defaultValue = "") => Data.TryGetValue(key, out object v) && v is string s ? s : defaultValue;
-        public static int GetInt(string key, int defaultValue = 0) => Data.TryGetValue(key, out object v) && v is long l ? (int)l : defaultValue;
-        public static float GetFloat(string key, float defaultValue = 0) => Data.TryGetValue(key, out object v) && v is double d ? (float)d : defaultValue;
-        public static void SetString(string key, string value) => Set(key, value);
-        public static void SetInt(string key, int value) => Set(key, (long)value);
-        public static void SetFloat(string key, float value) => Set(key, (double)value);
+        public static string GetString(string key) => Data.TryGetValue(key, out string v) ? v : "";
 
-        public static void DeleteKey(string key)
+        public static void SetString(string key, string value)
         {
-            Data.Remove(key);
+            Data[key] = value;
             Save();
         }
 
@@ -57,17 +42,10 @@ namespace UnityEngine
             Save();
         }
 
-        public static void Save()
+        static void Save()
         {
-            string file = FilePath;
-            Directory.CreateDirectory(Path.GetDirectoryName(file));
-            File.WriteAllText(file, JsonConvert.SerializeObject(Data));
-        }
-
-        static void Set(string key, object value)
-        {
-            Data[key] = value;
-            Save();
+            Directory.CreateDirectory(Path.GetDirectoryName(FilePath));
+            File.WriteAllText(FilePath, JsonConvert.SerializeObject(Data));
         }
 
         internal static void Forget() => data = null;

@@ -3,7 +3,6 @@ namespace UnityEngine
 {
     public class SpriteRenderer : Component
     {
-        public Sprite sprite { get; set; }
         public Color color { get; set; } = Color.white;
     }
 

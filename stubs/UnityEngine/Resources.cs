@@ -1,4 +1,4 @@
-// Stand-in for Unity's Resources: registered prefabs, ScriptableObjects read from Resources/<path>.json, blank art and sound.
+// Stand-in for Unity's Resources: registered prefabs, ScriptableObjects read from Resources/<path>.json, blank art.
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -13,11 +13,11 @@ namespace UnityEngine
 
         public static T Load<T>(string path) where T : Object => Load(path, typeof(T)) as T;
 
-        public static Object Load(string path, Type type)
+        static Object Load(string path, Type type)
         {
             if (type == typeof(GameObject))
             {
-                return Engine.prefabs.TryGetValue(path, out GameObject prefab) ? prefab : null;
+                return Engine.prefabs.GetValueOrDefault(path);
             }
             string key = type.FullName + ":" + path;
             if (loaded.TryGetValue(key, out Object asset))
@@ -37,7 +37,6 @@ namespace UnityEngine
                 {
                     json.Populate(reader, asset);
                 }
-                asset.name = Path.GetFileName(path);
             }
             return loaded[key] = asset;
         }

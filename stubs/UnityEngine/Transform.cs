@@ -13,7 +13,7 @@ namespace UnityEngine
         float angle;
         Vector3 scale = Vector3.one;
 
-        public Transform parent { get => parentT; set => SetParent(value); }
+        public Transform parent => parentT;
         public int childCount => children.Count;
         public Transform GetChild(int index) => children[index];
         public Vector3 localPosition { get => local; set => local = value; }
@@ -27,13 +27,9 @@ namespace UnityEngine
 
         float WorldAngle => parentT == null ? angle : parentT.WorldAngle + angle;
         float ParentAngle => parentT == null ? 0 : parentT.WorldAngle;
-        Vector3 LossyScale => parentT == null ? scale : Vector3.Scale(parentT.LossyScale, scale);
+        internal Vector3 LossyScale => parentT == null ? scale : Vector3.Scale(parentT.LossyScale, scale);
 
-        public Quaternion rotation
-        {
-            get => Quaternion.Euler(0, 0, WorldAngle);
-            set => angle = value.eulerAngles.z - ParentAngle;
-        }
+        public Quaternion rotation { set => angle = value.angle - ParentAngle; }
 
         public Vector3 eulerAngles
         {
@@ -49,7 +45,7 @@ namespace UnityEngine
 
         public void Rotate(Vector3 eulers) => angle += eulers.z;
 
-        public Vector3 TransformPoint(Vector3 p)
+        Vector3 TransformPoint(Vector3 p)
         {
             for (Transform t = this; t != null; t = t.parentT)
             {
@@ -80,9 +76,8 @@ namespace UnityEngine
             return new Vector3(c * v.x - s * v.y, s * v.x + c * v.y, v.z);
         }
 
-        public void SetParent(Transform p) => SetParent(p, true);
-
-        public void SetParent(Transform p, bool worldPositionStays)
+        // Keeps the world position, rotation and scale, as Unity does.
+        public void SetParent(Transform p)
         {
             if (ReferenceEquals(p, parentT))
             {
@@ -93,18 +88,13 @@ namespace UnityEngine
             parentT?.children.Remove(this);
             parentT = p;
             p?.children.Add(this);
-            if (worldPositionStays)
-            {
-                position = world;
-                angle = worldAngle - ParentAngle;
-                Vector3 ps = p == null ? Vector3.one : p.LossyScale;
-                scale = new Vector3(ps.x == 0 ? scale.x : lossy.x / ps.x, ps.y == 0 ? scale.y : lossy.y / ps.y, ps.z == 0 ? scale.z : lossy.z / ps.z);
-            }
+            position = world;
+            angle = worldAngle - ParentAngle;
+            Vector3 ps = p == null ? Vector3.one : p.LossyScale;
+            scale = new Vector3(ps.x == 0 ? scale.x : lossy.x / ps.x, ps.y == 0 ? scale.y : lossy.y / ps.y, ps.z == 0 ? scale.z : lossy.z / ps.z);
         }
 
         public Transform Find(string n) => children.Find(c => c.go.name == n);
-
-        public int GetSiblingIndex() => parentT == null ? 0 : parentT.children.IndexOf(this);
 
         public void SetSiblingIndex(int index)
         {
@@ -147,10 +137,10 @@ namespace UnityEngine
         }
     }
 
+    // Pivot at the centre.
     public class RectTransform : Transform
     {
         public Vector2 sizeDelta { get; set; }
-        public Vector2 pivot { get; set; } = new Vector2(0.5f, 0.5f);
-        public Rect rect => new Rect(-pivot.x * sizeDelta.x, -pivot.y * sizeDelta.y, sizeDelta.x, sizeDelta.y);
+        public Rect rect => new Rect(-sizeDelta.x / 2, -sizeDelta.y / 2, sizeDelta.x, sizeDelta.y);
     }
 }

@@ -21,80 +21,43 @@ namespace UnityEngine.UI
     public class Selectable : Behaviour
     {
         public bool interactable { get; set; } = true;
+
+        // A new value is kept and raises the changed event.
+        protected static void Change<T>(ref T field, T value, UnityEvent<T> changed)
+        {
+            if (!Equals(field, value))
+            {
+                field = value;
+                changed.Invoke(value);
+            }
+        }
     }
 
     public class Button : Selectable
     {
-        public class ButtonClickedEvent : UnityEvent { }
-
-        public ButtonClickedEvent onClick { get; set; } = new ButtonClickedEvent();
+        public UnityEvent onClick { get; } = new UnityEvent();
     }
 
     public class Slider : Selectable
     {
-        public class SliderEvent : UnityEvent<float> { }
-
         float _value;
 
-        public SliderEvent onValueChanged { get; set; } = new SliderEvent();
-
-        public float value
-        {
-            get => _value;
-            set
-            {
-                value = Mathf.Clamp01(value);
-                if (value != _value)
-                {
-                    _value = value;
-                    onValueChanged.Invoke(value);
-                }
-            }
-        }
+        public float value { get => _value; set => _value = Mathf.Clamp01(value); }
     }
 
     public class Toggle : Selectable
     {
-        public class ToggleEvent : UnityEvent<bool> { }
-
         bool _isOn;
 
-        public ToggleEvent onValueChanged { get; set; } = new ToggleEvent();
-
-        public bool isOn
-        {
-            get => _isOn;
-            set
-            {
-                if (value != _isOn)
-                {
-                    _isOn = value;
-                    onValueChanged.Invoke(value);
-                }
-            }
-        }
+        public UnityEvent<bool> onValueChanged { get; } = new UnityEvent<bool>();
+        public bool isOn { get => _isOn; set => Change(ref _isOn, value, onValueChanged); }
     }
 
     public class InputField : Selectable
     {
-        public class OnChangeEvent : UnityEvent<string> { }
-
         string _text = "";
 
-        public OnChangeEvent onValueChanged { get; set; } = new OnChangeEvent();
-
-        public string text
-        {
-            get => _text;
-            set
-            {
-                value ??= "";
-                if (value != _text)
-                {
-                    _text = value;
-                    onValueChanged.Invoke(value);
-                }
-            }
-        }
+        public UnityEvent<string> onValueChanged { get; } = new UnityEvent<string>();
+        public string text { get => _text; set => Change(ref _text, value, onValueChanged); }
     }
 }

@@ -10,12 +10,10 @@ namespace UnityEngine
     {
         static readonly HttpClient client = new HttpClient { Timeout = TimeSpan.FromSeconds(10) };
 
-        volatile bool done;
         readonly Task request;
 
         public WWW(string url)
         {
-            this.url = url;
             request = Task.Run(async () =>
             {
                 try
@@ -43,14 +41,11 @@ namespace UnityEngine
                 {
                     error = e.Message;
                 }
-                done = true;
             });
         }
 
-        public string url { get; }
         public string text { get; private set; } = "";
         public string error { get; private set; }
-        public bool isDone => done;
         // Frames here run faster than real time, so the request takes no game time: the coroutine waits for it at once.
         public override bool keepWaiting { get { request.Wait(); return false; } }
     }
