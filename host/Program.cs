@@ -74,14 +74,31 @@ public static class Host
         {
             p = Camera.main.WorldToScreenPoint(p);
         }
-        Tap(p.x, p.y);
+        if (OnScreen(p.x, p.y, name))
+        {
+            Tap(p.x, p.y);
+        }
         return true;
+    }
+
+    // A phone has no touch outside its screen: such a point is reported, not pressed.
+    static bool OnScreen(float x, float y, string what)
+    {
+        bool on = x >= 0 && y >= 0 && x <= Screen.width && y <= Screen.height;
+        if (!on)
+        {
+            Console.WriteLine($"error: {what} is off the screen, at {x:0} {y:0}");
+        }
+        return on;
     }
 
     public static void Tap(float x, float y)
     {
-        Input.SetMouse(new Vector3(x, y), true);
-        Engine.Step();
+        if (OnScreen(x, y, "the point"))
+        {
+            Input.SetMouse(new Vector3(x, y), true);
+            Engine.Step();
+        }
     }
 
     static void Touch(float x, float y, TouchPhase phase)

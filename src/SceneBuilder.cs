@@ -136,10 +136,11 @@ public static class SceneBuilder
         var booster = Make("BoosterManager", null, typeof(BoosterManager)).GetComponent<BoosterManager>();
         GameObject transport = Set(booster, "BoosterTransport", null, typeof(CircleCollider2D));
         transport.transform.position = new Vector3(-4, 5);
-        transport.GetComponent<CircleCollider2D>().radius = 0.6f;
+        transport.GetComponent<CircleCollider2D>().radius = 0.35f;
         var t = transport.GetComponent<BoosterTransport>();
+        // Parked out of view; the flight starts and ends out of view and crosses the screen clear of the food.
         GameObject wayPoints = Set(t, "ListWayPont", null);
-        foreach (var p in new[] { new Vector3(-4, 5), new Vector3(0, 6), new Vector3(4, 5), new Vector3(3, 0), new Vector3(4, -5) })
+        foreach (var p in new[] { new Vector3(-4, 5), new Vector3(0, 5), new Vector3(2.5f, 2), new Vector3(2.5f, -2), new Vector3(4, -5) })
         {
             Make("Point", wayPoints.transform).transform.position = p;
         }

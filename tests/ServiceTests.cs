@@ -36,13 +36,18 @@ public class ServiceTests
     public void BoosterTransportComesWithTwentyAntsAndGivesItsBooster()
     {
         GameRun.Start();
+        Assert.Contains("off the screen", Printed(() => Click("BoosterTransport")));
+        Host.Wait(0.1f);
+        Assert.False(Shows("PopupBoosterTransport"));
+        Assert.Equal((1, 0), (M.GameController.GameSpeed, M.BoosterManager.BSpeedTimeExpire));
+
         Click("ButtonAddMoneyx10");
         for (int i = 0; i < 60 && M.AntUpgradeManager.GetNumberAntAllMap() < 20; i++)
         {
             Click("ButtonBuyAnt");
         }
         Assert.True(M.BoosterManager.IsBoosterActiveFirstTime);
-        Host.Wait(1);
+        Host.Wait(5);
         Click("BoosterTransport");
         Host.Wait(0.1f);
         Assert.Equal("x2 Speed in 5 minute", Text("PopupBoosterTransport(Clone)/ValueText"));

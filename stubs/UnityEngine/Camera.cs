@@ -1,9 +1,10 @@
-// Stand-in for Unity's Camera: an orthographic camera on a 720x1280 screen, origin bottom-left, 50 pixels a world unit so the ant ring (radius 6) fits.
+// Stand-in for Unity's Camera: an orthographic camera on a 720x1280 screen, origin bottom-left, 100 pixels a world unit,
+// so the view spans x -3.6..3.6 and y -6.4..6.4: the food in the middle, the ant ring (radius 6) at the edges, (-4, 5) out of view.
 namespace UnityEngine
 {
     public class Camera : Behaviour
     {
-        const float PixelsPerUnit = 50;
+        const float PixelsPerUnit = 100;
 
         public static Camera main => Find<Camera>(c => c.enabled && c.CompareTag("MainCamera"));
 
