@@ -39,11 +39,6 @@ public class PurchaseController : BaseController, IStoreListener
         _storeController = controller;
     }
 
-    public void OnInitializeFailed(InitializationFailureReason error)
-    {
-        Debug.Log("Purchasing initialize failed: " + error);
-    }
-
     public PurchaseProcessingResult ProcessPurchase(PurchaseEventArgs args)
     {
         string productId = args.purchasedProduct.definition.id;

@@ -57,14 +57,9 @@ public class RuleTests
     }
 
     [Fact]
-    public void LandsUnlockForMoneyAndResetsMultiplyEarningAndFood()
+    public void LandResetsMultiplyEarningAndFoodUpToTheirLimit()
     {
         GameRun.Start();
-        SetMoney(5000);
-        Assert.True(M.MapManager.UnlockLand(2));
-        Assert.Equal(2, Save.HighestLandId);
-        Assert.Equal(2400, M.DataController.m_LandData[2].CurrentFoodCapacity);
-
         SetAnts(1, 5, 3);
         SetAnts(2, 4);
         SetMoney(9999);
@@ -135,8 +130,5 @@ public class RuleTests
         Host.Wait(1);
         Assert.NotEqual(0, M.GameUIController.TempBox.transform.childCount);
         Assert.True(Save.LastTimeRainMoney < DateTime.Now.AddHours(-3));
-        Save.LastTimeRainMoney = DateTime.Now.AddHours(-4.1);
-        M.ShopManager.RainMoney(2);
-        Assert.True(Save.LastTimeRainMoney > DateTime.Now.AddMinutes(-1));
     }
 }

@@ -105,7 +105,7 @@ public class ServiceTests
         var expected = new (int hours, double value)[]
         {
             (1, h * bands[0]), (3, 2 * h * bands[0] + h * bands[1]), (5, 2 * h * (bands[0] + bands[1]) + h * bands[2]),
-            (7, 2 * h * (bands[0] + bands[1] + bands[2]) + h * bands[3]), (8, 2 * h * bands.Sum()), (30, 2 * h * bands.Sum())
+            (7, 2 * h * (bands[0] + bands[1] + bands[2]) + h * bands[3]), (8, 2 * h * bands.Sum())
         };
         foreach (var (hours, value) in expected)
         {

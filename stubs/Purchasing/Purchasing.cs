@@ -5,8 +5,6 @@ namespace UnityEngine.Purchasing
 {
     public enum ProductType { Consumable }
 
-    public enum InitializationFailureReason { PurchasingUnavailable }
-
     public enum PurchaseFailureReason { PaymentDeclined }
 
     public enum PurchaseProcessingResult { Complete }

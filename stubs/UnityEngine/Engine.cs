@@ -323,7 +323,7 @@ namespace UnityEngine
         {
             if (!owner.go.activeInHierarchy)
             {
-                Debug.Log($"Coroutine couldn't be started because the the game object '{owner.name}' is inactive!");
+                Debug.Log($"'{owner.name}' is switched off, so its coroutine does not run.");
                 return null;
             }
             var c = new Coroutine { owner = owner, routine = routine };
@@ -438,7 +438,7 @@ namespace UnityEngine
             Roots.FindAll(go => !go.keep).ForEach(Kill);
             if (!scenes.TryGetValue(name, out Action build))
             {
-                Debug.Log($"Scene '{name}' couldn't be loaded because it has not been added to the build settings.");
+                Debug.Log($"No scene is registered as '{name}'; nothing loaded.");
                 return;
             }
             Call(() => Build(build));

@@ -36,7 +36,7 @@ namespace UnityEngine
         {
             if (original == null)
             {
-                throw new ArgumentException("The Object you want to instantiate is null.");
+                throw new ArgumentException("Instantiate was given no object to copy.");
             }
             GameObject copy = null;
             Engine.Build(() => (copy = original.builder()).name = original.name + "(Clone)");
