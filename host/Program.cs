@@ -74,31 +74,20 @@ public static class Host
         {
             p = Camera.main.WorldToScreenPoint(p);
         }
-        if (OnScreen(p.x, p.y, name))
-        {
-            Tap(p.x, p.y);
-        }
+        Tap(p.x, p.y, name);
         return true;
     }
 
     // A phone has no touch outside its screen: such a point is reported, not pressed.
-    static bool OnScreen(float x, float y, string what)
+    public static void Tap(float x, float y, string what = "the point")
     {
-        bool on = x >= 0 && y >= 0 && x <= Screen.width && y <= Screen.height;
-        if (!on)
+        if (x < 0 || y < 0 || x > Screen.width || y > Screen.height)
         {
             Console.WriteLine($"error: {what} is off the screen, at {x:0} {y:0}");
+            return;
         }
-        return on;
-    }
-
-    public static void Tap(float x, float y)
-    {
-        if (OnScreen(x, y, "the point"))
-        {
-            Input.SetMouse(new Vector3(x, y), true);
-            Engine.Step();
-        }
+        Input.SetMouse(new Vector3(x, y), true);
+        Engine.Step();
     }
 
     static void Touch(float x, float y, TouchPhase phase)
