@@ -66,6 +66,10 @@ public class AdmobController : BaseAdController
     public void LoadFullAds()
     {
         string adId = "YOUR_INTERSTITIAL_AD_UNIT_ID";
+        if (ad != null)
+        {
+            ad.Destroy();
+        }
         ad = new InterstitialAd(adId);
         ad.OnAdClosed += HandleOnAdClosed;
 
@@ -102,6 +106,8 @@ public class AdmobController : BaseAdController
         if (IsFullAdsLoaded())
         {
             ad.Show();
+            // The ad on screen is destroyed when it closes, not by the next load.
+            ad = null;
         }
         else
         {
@@ -110,8 +116,8 @@ public class AdmobController : BaseAdController
                 closeCallback();
             }
         }
-        // Starts the next load straight after showing. The ad on screen keeps its own close
-        // subscription, so closeCallback still fires when it closes.
+        // Starts the next load straight after showing, destroying an ad that was not shown. The ad on
+        // screen keeps its own close subscription, so closeCallback still fires when it closes.
         LoadFullAds();
     }
     public override bool IsFullAdsLoaded()
@@ -123,6 +129,7 @@ public class AdmobController : BaseAdController
 
     private void HandleOnAdClosed(object sender, EventArgs args)
     {
+        ((InterstitialAd)sender).Destroy();
         if (closeCallback != null)
         {
             closeCallback();
@@ -132,6 +139,7 @@ public class AdmobController : BaseAdController
     public void LoadBannerBot()
     {
         string adId = "YOUR_BANNER_AD_UNIT_ID";
+        DestroyBanner();
 
         if (!IsNotch())
         {
@@ -139,9 +147,9 @@ public class AdmobController : BaseAdController
         }
         else
         {
-            // On a 320 dpi screen the divisor is 2. Screen.height 2000 plus systemHeight 2100
-            // gives 4100 px, which becomes 2050 dp for the banner's y.
-            int height = Mathf.RoundToInt(ConvertPixelsToDP(Screen.height + Display.main.systemHeight));
+            // On a 320 dpi screen the divisor is 2. Screen.height 2000 px becomes 1000 dp, and the
+            // banner's top lies one banner height above it, at y 950 dp.
+            int height = Mathf.RoundToInt(ConvertPixelsToDP(Screen.height)) - AdSize.Banner.Height;
             int x = (int)ConvertPixelsToDP(MainController.GameUIController.BannerBottomView.transform.position.x);
 
             Debug.Log("Banner Bottom Position: " + x + " - " + height);
@@ -214,6 +222,7 @@ public class AdmobController : BaseAdController
         if (bannerView != null)
         {
             bannerView.Destroy();
+            bannerView = null;
         }
     }
     public void CreateNewRequest()
@@ -226,7 +235,7 @@ public class AdmobController : BaseAdController
         else
         {
             int x = (int)ConvertPixelsToDP(MainController.GameUIController.BannerBottomView.transform.position.x);
-            int height = Mathf.RoundToInt(ConvertPixelsToDP(Screen.height + Display.main.systemHeight));
+            int height = Mathf.RoundToInt(ConvertPixelsToDP(Screen.height)) - AdSize.Banner.Height;
             bannerView = new BannerView(adId, AdSize.Banner, x, height);
         }
 
@@ -262,7 +271,7 @@ public class AdmobController : BaseAdController
             }
             else
             {
-                int height = Mathf.RoundToInt(ConvertPixelsToDP(Screen.height + Display.main.systemHeight));
+                int height = Mathf.RoundToInt(ConvertPixelsToDP(Screen.height)) - AdSize.Banner.Height;
                 // Rounds x here, while LoadBannerBot and CreateNewRequest truncate with a cast, so
                 // 10.6 dp becomes 11 here and 10 there.
                 int x = Mathf.RoundToInt(ConvertPixelsToDP(MainController.GameUIController.BannerBottomView.transform.position.x));

@@ -139,7 +139,7 @@ public class FacebookHelper : BaseController
 
     void ShareCallback(IShareResult result)
     {
-        if (!result.Cancelled)
+        if (!result.Cancelled && String.IsNullOrEmpty(result.Error))
         {
             MainController.ShopManager.OnCompleteShareFbGetFreeGem();
         }
@@ -191,7 +191,7 @@ public class FacebookHelper : BaseController
 
     void ListFriendsCallback(IGraphResult result)
     {
-        if (result.Cancelled)
+        if (result.Cancelled || !String.IsNullOrEmpty(result.Error))
         {
             return;
         }

@@ -112,6 +112,7 @@ public class LoadDataFromServer : BaseController
             MainController.PopupController.PopupLoading.Hide();
             MainController.PopupController.PopupAlert.Show("Load Data", www.error+"\n"+url);
         }
+        www.Dispose();
     }
 
     private void LoadAntData(JSONNode data)

@@ -122,6 +122,10 @@ public class ServiceTests
         Assert.False(Banner.IsShown);
         Click("PopupMap(Clone)/CloseButton");
         Assert.True(Banner.IsShown);
+        BannerView first = Banner;
+        M.AdController.LoadBannerBotWhenLoadSceneGameDone();
+        Assert.False(first.IsShown);
+        Assert.True(Banner.IsShown);
 
         bool AdOnShop(int secondsAgo)
         {
@@ -141,6 +145,19 @@ public class ServiceTests
         Click("ShopItem3");
         Assert.Equal(": Reward Ads Load Fail!", Alert);
         NoExceptions();
+
+        // A notched screen: the banner is placed by coordinates, one banner height above the bottom.
+        UnityEngine.Display.main.systemHeight = 1344;
+        try
+        {
+            string printed = Printed(() => GameRun.Start());
+            Assert.True(Banner.IsShown);
+            Assert.EndsWith("shown at 0,590", printed.Split('\n').Last(l => l.StartsWith("Ads: banner")).Trim());
+        }
+        finally
+        {
+            UnityEngine.Display.main.systemHeight = UnityEngine.Screen.height;
+        }
     }
 
     [Fact]

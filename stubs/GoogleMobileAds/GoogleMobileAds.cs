@@ -21,7 +21,9 @@ namespace GoogleMobileAds.Api
 
     public class AdSize
     {
-        public static readonly AdSize Banner = new AdSize();
+        public static readonly AdSize Banner = new AdSize { Height = 50 };
+
+        public int Height { get; private set; }
     }
 
     public enum AdPosition { Bottom }
@@ -49,6 +51,8 @@ namespace GoogleMobileAds.Api
         public void LoadAd(AdRequest request) => loaded = true;
 
         public bool IsLoaded() => loaded;
+
+        public void Destroy() => loaded = false;
 
         public void Show()
         {

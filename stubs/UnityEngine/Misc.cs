@@ -30,7 +30,8 @@ namespace UnityEngine
     public class Display
     {
         public static Display main { get; } = new Display();
-        public int systemHeight => Screen.height;
+        // The same as Screen.height, as on a phone without a notch; a test may set another.
+        public int systemHeight { get; set; } = Screen.height;
     }
 
     public class Sprite : Object

@@ -6,7 +6,7 @@ using System.Threading.Tasks;
 
 namespace UnityEngine
 {
-    public class WWW : CustomYieldInstruction
+    public class WWW : CustomYieldInstruction, IDisposable
     {
         static readonly HttpClient client = new HttpClient { Timeout = TimeSpan.FromSeconds(10) };
 
@@ -48,5 +48,9 @@ namespace UnityEngine
         public string error { get; private set; }
         // Frames here run faster than real time, so the request takes no game time: the coroutine waits for it at once.
         public override bool keepWaiting { get { request.Wait(); return false; } }
+        // The response is released as soon as it is read; nothing is left to free.
+        public void Dispose()
+        {
+        }
     }
 }
