@@ -94,7 +94,7 @@ public class Ant : BaseController
         _pathGoing = ABPath.Construct(_endPoint, _targetPoint, null);
         _lengthGoing = _pathGoing.GetTotalLength();
         _pathComing = ABPath.Construct(_targetPoint, _endPoint, null);
-        _lengthComing = _pathGoing.GetTotalLength();
+        _lengthComing = _pathComing.GetTotalLength();
         // Product of all factors, e.g. upgrade speed 2 × 1.2 × 1 × 1 × game speed 2 × 1 gives 4.8.
         _totalSpeed = GetCurrentSpeed() * m_Speed * m_SpeedReduce * m_SpeedTouch * MainController.GameController.GameSpeed * MainController.GameController.GameDebugSpeed;
 

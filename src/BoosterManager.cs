@@ -108,7 +108,7 @@ public class BoosterManager : BaseController
         Debug.Log("Run ALl Booster Saved");
         if (DataManager.Instance.SavegameData.BoosterAutoTapTimeRemain > 0)
         {
-            BoosterAutoTapFood(DataManager.Instance.SavegameData.BoosterAutoTapTimeRemain);
+            BoosterAutoTapFood(DataManager.Instance.SavegameData.BoosterAutoTapTimeRemain, true);
         }
         if (DataManager.Instance.SavegameData.BoosterSpeedTimeRemain > 0)
         {
@@ -204,12 +204,12 @@ public class BoosterManager : BaseController
         BSpeedTimeExpire = 0;
     }
 
-    public void BoosterAutoTapFood(int expireSecond)
+    public void BoosterAutoTapFood(int expireSecond, bool isSavedRemain = false)
     {
-        if (MainController.GameFlowController.IsUnlockedFeature(EUnlockFeature.DOUBLE_AUTO_TAP))
+        if (!isSavedRemain && MainController.GameFlowController.IsUnlockedFeature(EUnlockFeature.DOUBLE_AUTO_TAP))
         {
             // With the feature unlocked the length is scaled by 1.6 and truncated, so 100 seconds
-            // becomes 160.
+            // becomes 160. A saved remaining time was scaled when bought and is restored as it is.
             expireSecond = (int)(expireSecond * 1.6);
         }
         if (BAutoTapFoodTimeStart == DateTime.MinValue)

@@ -60,6 +60,10 @@ public class BoosterTransport : BaseController
     private void DisableEffectFirstTime()
     {
         FlareEff.SetActive(false);
+        foreach (Transform VARIABLE in FlareEff.transform)
+        {
+            VARIABLE.DOKill();
+        }
     }
 
     

@@ -56,7 +56,7 @@ public class DataController : BaseController
                 }
             }
 
-            m_NestData = DataManager.Instance.SavegameData.SaveNestData;
+            DataManager.Instance.SavegameData.SaveNestData = m_NestData;
         }
     }
 
@@ -107,7 +107,7 @@ public class DataController : BaseController
                 }
             }
 
-            m_LandData = DataManager.Instance.SavegameData.SaveLandData;
+            DataManager.Instance.SavegameData.SaveLandData = m_LandData;
         }
 
         if(DataManager.Instance.SavegameData.HighestLandId < 1)
@@ -147,11 +147,12 @@ public class DataController : BaseController
                         item.Value.NumberAnt = newData.NumberAnt;
                         item.Value.SpeedCurrent = newData.SpeedCurrent;
                         item.Value.EarningCurrent = newData.EarningCurrent;
+                        item.Value.LastTimeBuyAntByWatchAd = newData.LastTimeBuyAntByWatchAd;
                     }
                 }
             }
 
-            AntData = DataManager.Instance.SavegameData.SaveAntData;
+            DataManager.Instance.SavegameData.SaveAntData = AntData;
         }
     }
 }

@@ -174,7 +174,7 @@ public class GameController : BaseController
             InstantAntId = antInstant.AntId;
             InstantType = antInstantType;
             Sprite icon = isAntActiveDisable ? antInstant.IconBlack : antInstant.Icon;
-            MainController.GameUIController.ChangeButtonBuyAnt(antInstant.Icon, InstantType, isAntActiveDisable);
+            MainController.GameUIController.ChangeButtonBuyAnt(icon, InstantType, isAntActiveDisable);
         }
         else
         {

@@ -67,6 +67,7 @@ public class LevelManager :BaseController
         {
             return;
         }
+        CurrentProcessValue += value;
         if (CurrentProcessValue >= ValueNeedToLevelUp)
         {
             IsLevelUp = true;
@@ -76,7 +77,6 @@ public class LevelManager :BaseController
         }
         else
         {
-            CurrentProcessValue += value;
             MainController.GameUIController.UpdateLevelProgress((float) (CurrentProcessValue / ValueNeedToLevelUp));
         }
         
@@ -147,8 +147,10 @@ public class LevelManager :BaseController
         }
 
         CurrentLevel--;
+        ValueNeedToLevelUp = DataManager.Instance.GetLevelParam(CurrentLevel).ValueNeed;
         MainController.GameUIController.UpdateLevel();
         MainController.GameUIController.UpdateLevelProgress(0f);
+        MainController.GameUIController.UpdateFoodNeed();
         Save();
     }
 

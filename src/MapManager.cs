@@ -479,7 +479,7 @@ public class MapManager : BaseController
 
     double OfflineEarningAdditionNestUpgrade(double money)
     {
-        var level = this.GetHighestMapUnlocked() >= 1 ? 2 : 1;
+        var level = this.GetHighestMapUnlocked() > 1 ? 2 : 1;
         var addition = MainController.NestUpgradeManager.GetOflineEarningCurrentLand();
         Debug.Log("Check offline Earning Addition: " + level + " - " + addition + " - " + money);
         return money * level * (1 + addition);

@@ -49,8 +49,7 @@ public class TouchController : BaseController
         {
             GetPositionTarget(Input.mousePosition);
         }
-
-        if (Input.touchCount > 0)
+        else if (Input.touchCount > 0)
         {
             GetPositionTarget(Input.GetTouch(0).position);
         }

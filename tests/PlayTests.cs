@@ -269,7 +269,7 @@ public class PlayTests
         double money = Money;
         Host.Click("ShopItem2");
         Host.Wait(12);
-        Assert.InRange(Money - money, 269, 271);
+        Assert.InRange(Money - money, 134, 136);
         Assert.False(Shows("PopupShop"));
         Host.Click("ButtonShop");
         Assert.StartsWith("Rain Money: 03:59:", Text("ShopItem2/Text"));
@@ -298,11 +298,14 @@ public class PlayTests
         Host.Wait(1);
         Assert.True(Money - money >= 6);
 
+        // Auto tap bought before the longer auto tap opened: its saved time comes back unscaled.
+        M.GameFlowController.m_GameFlowData[EUnlockFeature.DOUBLE_AUTO_TAP].Unlocked = true;
         Host.Quit();
         GameRun.Start(restart: true);
         Assert.Equal(2, M.GameController.GameSpeed);
         Assert.True(M.BoosterManager.IsAutoTapFoodEnable);
         Assert.StartsWith("00:59:", Text("ColdownSpeed/ColdownText"));
+        Assert.StartsWith("00:09:", Text("ColdownAutoTapFood/ColdownText"));
         NoExceptions();
     }
 }

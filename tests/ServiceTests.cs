@@ -98,8 +98,7 @@ public class ServiceTests
     public void OfflineEarningFollowsItsBands()
     {
         GameRun.Start();
-        // Per second, doubled as the code does once any land is open.
-        double rate = 2 * M.AntUpgradeManager.CalculateEarningGamePerSecond(true), h = 3600;
+        double rate = M.AntUpgradeManager.CalculateEarningGamePerSecond(true), h = 3600;
         double[] bands = { 0.02f, 0.01f, 0.005f, 0.0025f };
         Assert.Equal(0, M.MapManager.GetOfflineEarning(599));
         var expected = new (int hours, double value)[]
@@ -111,6 +110,9 @@ public class ServiceTests
         {
             Assert.Equal(rate * value, M.MapManager.GetOfflineEarning(hours * 3600), 6);
         }
+        // Doubled once a second land is open.
+        M.DataController.m_LandData[2].IsUnlock = true;
+        Assert.Equal(2 * M.AntUpgradeManager.CalculateEarningGamePerSecond(true) * h * bands[0], M.MapManager.GetOfflineEarning(3600), 6);
     }
 
     [Fact]
@@ -225,11 +227,18 @@ public class ServiceTests
         DataManager.Instance.SettingData.Music = false;
         string[] shown = { "PopulationText", "LevelText", "DiamondText" };
         string[] before = shown.Select(Text).ToArray();
+        // A save from before the last ant, land and nest were added to the game data.
+        M.DataController.AntData.Remove(24);
+        M.DataController.m_LandData.Remove(6);
+        M.DataController.m_NestData.Remove(5);
         Host.Quit();
         double money = Save.Money;
 
         GameRun.Start(restart: true);
         Assert.Equal(before, shown.Select(Text).ToArray());
+        Assert.True(M.DataController.AntData.ContainsKey(24));
+        Assert.True(M.DataController.m_LandData.ContainsKey(6));
+        Assert.True(M.DataController.m_NestData.ContainsKey(5));
         Assert.InRange(Money, money, money + 100);
         Assert.False(DataManager.Instance.SettingData.Music);
         NoExceptions();
