@@ -107,7 +107,7 @@ public class AntItem : BaseController
         else
         {
             UpgradeMoneyText.text = NumberFormatter.MinifyFormatSix(priceUp, true) + "";
-            if (priceUp < BaseController.MainController.GameController.Money)
+            if (priceUp <= BaseController.MainController.GameController.Money)
             {
                 ButtonUpgrade.interactable = true;
             }
@@ -125,7 +125,7 @@ public class AntItem : BaseController
         else
         {
             BuyMoneyText.text = NumberFormatter.MinifyFormatSix(priceBuy, true) + "";
-            if (priceBuy < BaseController.MainController.GameController.Money)
+            if (priceBuy <= BaseController.MainController.GameController.Money)
             {
                 ButtonBuy.interactable = true;
             }
@@ -222,7 +222,7 @@ public class AntItem : BaseController
         Icon.sprite = antInfo.Icon;
         NameText.text = antInfo.Name;
 
-        IconBlack.sprite = antInfo.Icon;
+        IconBlack.sprite = antInfo.IconBlack;
         ButtonUnlockByMoney.GetComponentInChildren<Text>(true).text = "$" + NumberFormatter.MinifyFormatSix(antInfo.PriceBuyBase, true);
 
         UpdateProgress();

@@ -41,6 +41,7 @@ public class FingerPoint : BaseController
     {
         m_Transform.gameObject.SetActive(true);
 
+        _seqPoint?.Kill();
         _seqPoint = DOTween.Sequence();
         _seqPoint.Append(m_Finger.DOLocalMoveY(_originFingerPos.y + 30, 0.5f).SetEase(Ease.Linear))
             .Append(m_Finger.DOLocalMoveY(_originFingerPos.y, 0.5f).SetEase(Ease.Linear)).SetLoops(-1);

@@ -36,6 +36,7 @@ public class FingerTap : BaseController
         m_Circle.transform.localScale = Vector2.one * 0.2f;
          m_Circle.color = new Color(1, 1, 1, 0.3f);
 
+        _seqTap?.Kill();
         _seqTap = DOTween.Sequence();
         _seqTap.Append(m_Circle.transform.DOScale(1.1f, 1.0f).OnComplete(() =>
         {

@@ -118,6 +118,7 @@ public class GameUIController : BaseController
             ButtonNestUpgrade.gameObject.SetActive(true);
         }
         
+        ButtonNestUpgrade.onClick.RemoveAllListeners();
         ButtonNestUpgrade.onClick.AddListener(() =>
         {
             MainController.AdController.ShowFullAdsWithMinDelay(() =>

@@ -58,7 +58,7 @@ public class LeftDebug : BaseController
 
         GetOfflineEarning.onClick.AddListener(() =>
         {
-            float timeMinutes = float.Parse(OflineEarningField.text);
+            float.TryParse(OflineEarningField.text, out float timeMinutes);
             int timeSeconds = Mathf.CeilToInt(timeMinutes * 60 * 60);
 
             MainController.PopupController.PopupOfflineEarning.Show(timeSeconds);

@@ -182,7 +182,7 @@ public class MapItem : BaseController
                 MultiplierText.text = "x" + _landEntity.MultiplierReset[landData.NumberReset] * 100 + "%";
                 if (landData.NumberReset > 0)
                 {
-                    MultiplierText.text = "x" + (int)(_landEntity.MultiplierReset[landData.NumberReset] / _landEntity.MultiplierReset[landData.NumberReset - 1]) * 100 + "%";
+                    MultiplierText.text = "x" + (int)(_landEntity.MultiplierReset[landData.NumberReset] / _landEntity.MultiplierReset[landData.NumberReset - 1] * 100) + "%";
                 }
             }
             else if (landDataNext.IsUnlock)
@@ -192,7 +192,7 @@ public class MapItem : BaseController
                 MultiplierText.text = "x" + _landEntity.MultiplierReset[landData.NumberReset] * 100 + "%";
                 if (landData.NumberReset > 0)
                 {
-                    MultiplierText.text = "x" + (int)(_landEntity.MultiplierReset[landData.NumberReset] / _landEntity.MultiplierReset[landData.NumberReset - 1]) * 100 + "%";
+                    MultiplierText.text = "x" + (int)(_landEntity.MultiplierReset[landData.NumberReset] / _landEntity.MultiplierReset[landData.NumberReset - 1] * 100) + "%";
                 }
             }
             else

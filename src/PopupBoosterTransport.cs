@@ -159,7 +159,7 @@ public class PopupBoosterTransport : BasePopup
                 }
                 break;
             case EBoosterType.GEM:
-                _gemRandom = UnityEngine.Random.Range(_booster.ValueBase, _booster.ValueDouble);
+                _gemRandom = UnityEngine.Random.Range(_booster.ValueBase, _booster.ValueDouble + 1);
                 TitleText.text = "Gem!";
                 DescText.text = "Yay! you got Gem";
                 ValueText.text = string.Empty + _gemRandom + " gem";

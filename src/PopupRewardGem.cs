@@ -24,8 +24,11 @@ public class PopupRewardGem : BasePopup
             Hide();
         });
         ButtonCollectX2.onClick.AddListener(() => {
-            BaseController.MainController.GameController.AddGem(_gemValue * BaseController.MainController.GameController.EliteRate());
-            Hide();
+            BaseController.MainController.AdController.ShowRewardAds(() =>
+            {
+                BaseController.MainController.GameController.AddGem(2 * _gemValue * BaseController.MainController.GameController.EliteRate());
+                Hide();
+            }, null);
         });
     }
     void Update()

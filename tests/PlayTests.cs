@@ -37,6 +37,7 @@ public class PlayTests
 
         OpenTapFood();
         Assert.Equal("Tap here", Text("FingerPoint(Clone)/GroupText/Text"));
+        UnityEngine.Transform finger = Host.Find("FingerPoint(Clone)/Finger").transform;
         for (int i = 1; i <= 3; i++)
         {
             Host.Tap(360, 640);
@@ -45,6 +46,9 @@ public class PlayTests
             Host.Wait(0.3f);
         }
         Assert.False(Active("FingerPoint(Clone)"));
+        float y = finger.localPosition.y;
+        Host.Wait(0.2f);
+        Assert.Equal(y, finger.localPosition.y);
         NoExceptions();
     }
 
@@ -54,12 +58,16 @@ public class PlayTests
         GameRun.Start();
         Host.Wait(7);
         Assert.True(Active("FingerTap(Clone)"));
+        UnityEngine.Transform circle = Host.Find("FingerTap(Clone)/m_Circle").transform;
         AILerp ai = Host.Find("Ant(Clone)").GetComponent<AILerp>();
         float speed = ai.speed;
 
         Host.Click("Ant(Clone)");
         Host.Wait(0.1f);
         Assert.False(Active("FingerTap(Clone)"));
+        float scale = circle.localScale.x;
+        Host.Wait(0.2f);
+        Assert.Equal(scale, circle.localScale.x);
         Assert.True(Save.IsCompleteTutorialTapAnt);
         Assert.True(Active("Ant(Clone)/Trail"));
         Assert.Equal(speed * 1.5, ai.speed, 3);
@@ -150,7 +158,10 @@ public class PlayTests
         Assert.Equal("Nest Upgrade", Text("PopupUnlockFeature(Clone)/TitleText"));
         Assert.True(Active("ButtonNestUpgrade/WarningNestUpgrade"));
         SetMoney(0);
-        Host.Click("ButtonNestUpgrade");
+        M.AdController.LastTimeShowAds = DateTime.Now.AddSeconds(-121);
+        string printed = Printed(() => Host.Click("ButtonNestUpgrade"));
+        Host.Wait(1);
+        Assert.Single(System.Text.RegularExpressions.Regex.Matches(printed, "interstitial shown"));
         Assert.Equal(1, M.PopupController.PopupAnt.Tabs.Value);
         Assert.Equal("$500", Text("NestItem(Clone)/UnlockButton/Text"));
         Assert.Equal("Level 8", Host.Find("UnlockButton/Text", 2).GetComponent<UnityEngine.UI.Text>().text);
@@ -221,6 +232,11 @@ public class PlayTests
         Assert.Equal("Food ID: 17", Text("FoodIdText"));
         Host.Click("PopupRewardGem(Clone)/ButtonCollect");
         Assert.Equal(10, M.GameController.Gem);
+        M.PopupController.PopupRewardGem.Show(5, true);
+        Host.Click("PopupRewardGem(Clone)/ButtonCollectX2");
+        Host.Wait(0.5f);
+        Assert.Equal(20, M.GameController.Gem);
+        Assert.False(Shows("PopupRewardGem"));
 
         AddMoney(10000);
         Host.Click("ButtonMap");

@@ -13,6 +13,8 @@ namespace UnityEngine.Events
 
         public void AddListener(UnityAction call) => calls.Add(call);
 
+        public void RemoveAllListeners() => calls.Clear();
+
         public void Invoke() => Array.ForEach(calls.ToArray(), call => Engine.Call(() => call()));
     }
 
