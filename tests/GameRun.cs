@@ -82,7 +82,6 @@ public static class GameRun
     public static void FillLevel()
     {
         M.LevelManager.UpdateValueProcess(M.LevelManager.ValueNeedToLevelUp);
-        M.LevelManager.UpdateValueProcess(0);
     }
 
     // Two ants open TAP_FOOD; the first still waits for its tap-ant hint, so only taps earn.
