@@ -241,12 +241,12 @@ public class BoosterManager : BaseController
         BAutoTapFoodTimeExpire = 0;
     }
 
-    public void BoosterRainMoney(float moneyOffline)
+    public void BoosterRainMoney(float offlineHours)
     {
         
         // The argument is in hours and is converted to seconds, so 2 becomes 7200, before
         // GetOfflineEarning turns it into an amount.
-        _rainMoneyCoroutine = BoostingRainMoney(MainController.MapManager.GetOfflineEarning((int)(moneyOffline*60*60)));
+        _rainMoneyCoroutine = BoostingRainMoney(MainController.MapManager.GetOfflineEarning((int)(offlineHours*60*60)));
         StartCoroutine(_rainMoneyCoroutine);
     }
     private IEnumerator BoostingRainMoney(double money)

@@ -41,16 +41,16 @@ public class BoosterTransport : BaseController
     {
         FlareEff.SetActive(true);
         var idx = 0;
-        foreach (Transform VARIABLE in FlareEff.transform)
+        foreach (Transform child in FlareEff.transform)
         {
             if (idx == 0)
             {
-                Debug.Log(VARIABLE.gameObject.name);
-                VARIABLE.DORotate(new Vector3(0f, 0f, 360f), 5f, RotateMode.FastBeyond360).SetLoops(-1,LoopType.Incremental).SetEase(Ease.Linear);
+                Debug.Log(child.gameObject.name);
+                child.DORotate(new Vector3(0f, 0f, 360f), 5f, RotateMode.FastBeyond360).SetLoops(-1,LoopType.Incremental).SetEase(Ease.Linear);
             }
             else
             {
-                VARIABLE.DORotate(new Vector3(0f, 0f, -360f), 8f, RotateMode.FastBeyond360).SetLoops(-1,LoopType.Incremental).SetEase(Ease.Linear);
+                child.DORotate(new Vector3(0f, 0f, -360f), 8f, RotateMode.FastBeyond360).SetLoops(-1,LoopType.Incremental).SetEase(Ease.Linear);
             }
 
             idx++;
@@ -60,9 +60,9 @@ public class BoosterTransport : BaseController
     private void DisableEffectFirstTime()
     {
         FlareEff.SetActive(false);
-        foreach (Transform VARIABLE in FlareEff.transform)
+        foreach (Transform child in FlareEff.transform)
         {
-            VARIABLE.DOKill();
+            child.DOKill();
         }
     }
 

@@ -164,8 +164,8 @@ public class GameController : BaseController
         ESpendType antInstantType;
         bool isAntActiveDisable;
         bool isAntToMaxAnt;
-        int antLandId;
-        MainController.AntUpgradeManager.GetAntActive(out antInstant, out antInstantType,out isAntActiveDisable, out isAntToMaxAnt, out antLandId);
+        int numberTaskAvaiable;
+        MainController.AntUpgradeManager.GetAntActive(out antInstant, out antInstantType,out isAntActiveDisable, out isAntToMaxAnt, out numberTaskAvaiable);
 
 
 
@@ -200,7 +200,7 @@ public class GameController : BaseController
             }
         }
 
-        MainController.WarningController.BuyAntWarning(antLandId);
+        MainController.WarningController.BuyAntWarning(numberTaskAvaiable);
         MainController.WarningController.MapWarning();
         MainController.WarningController.HomeWarning();
     }

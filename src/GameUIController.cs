@@ -169,15 +169,15 @@ public class GameUIController : BaseController
         AntEntity.Param antActive;
         ESpendType spendType;
         bool isUnlock;
-        bool hasNext;
-        int level;
-        MainController.AntUpgradeManager.GetAntActive(out antActive, out spendType, out isUnlock, out hasNext, out level);
+        bool isMax;
+        int numberTaskAvaiable;
+        MainController.AntUpgradeManager.GetAntActive(out antActive, out spendType, out isUnlock, out isMax, out numberTaskAvaiable);
 
         if (antActive != null)
         {
             ChangeButtonBuyAnt(antActive.Icon, spendType, isUnlock);
         }
-        else if (hasNext)
+        else if (isMax)
         {
             SetMaxButtonBuyAnt();
         }
@@ -186,7 +186,7 @@ public class GameUIController : BaseController
             DisableButtonBuyAnt();
         }
 
-        MainController.WarningController.BuyAntWarning(level);
+        MainController.WarningController.BuyAntWarning(numberTaskAvaiable);
     }
 
     public void ChangeButtonBuyAnt(Sprite iconAnt, ESpendType spendType, bool isUnlockNewAnt)

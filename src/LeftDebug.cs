@@ -58,8 +58,8 @@ public class LeftDebug : BaseController
 
         GetOfflineEarning.onClick.AddListener(() =>
         {
-            float.TryParse(OflineEarningField.text, out float timeMinutes);
-            int timeSeconds = Mathf.CeilToInt(timeMinutes * 60 * 60);
+            float.TryParse(OflineEarningField.text, out float timeHours);
+            int timeSeconds = Mathf.CeilToInt(timeHours * 60 * 60);
 
             MainController.PopupController.PopupOfflineEarning.Show(timeSeconds);
         });

@@ -195,13 +195,13 @@ public class MapManager : BaseController
             foodId = 16 * landId;
         }
         var food = DataManager.Instance.GetFoodParam(foodId);
-        double temp = food.Capacity;
+        double capacity = food.Capacity;
         if (numberReset > 0)
         {
             var land = DataManager.Instance.GetLandParam(landId);
-            temp *= land.MultiplierReset[numberReset - 1];
+            capacity *= land.MultiplierReset[numberReset - 1];
         }
-        return temp;
+        return capacity;
     }
 
     int GetFoodIdForPrefab(int level, int landId)
@@ -502,9 +502,9 @@ public class MapManager : BaseController
     #region Food
     public double GetTapForFood()
     {
-        double temp = GetCurrentMapProfit() * Mathf.Pow(2, 3f / (MainController.LevelManager.CurrentLevel + 2)) / 30; ;
-        temp *= 1f + MainController.NestUpgradeManager.GetTapProfitCurrentLand();
-        return temp;
+        double tapMoney = GetCurrentMapProfit() * Mathf.Pow(2, 3f / (MainController.LevelManager.CurrentLevel + 2)) / 30; ;
+        tapMoney *= 1f + MainController.NestUpgradeManager.GetTapProfitCurrentLand();
+        return tapMoney;
     }
     #endregion
 

@@ -109,14 +109,14 @@ public class WarningController : BaseController
                 break;
             }
 
-            LandData getLandDataOld = null;
+            LandData getLandDataNext = null;
 
             if (MainController.DataController.m_LandData.ContainsKey(getLandData.LandId + 1))
             {
-                getLandDataOld = MainController.DataController.m_LandData[getLandData.LandId + 1];
+                getLandDataNext = MainController.DataController.m_LandData[getLandData.LandId + 1];
             }
 
-            if (getLandDataOld != null && getLandDataOld.IsUnlock && getLandData.NumberReset < key.Value.PriceReset.Count)
+            if (getLandDataNext != null && getLandDataNext.IsUnlock && getLandData.NumberReset < key.Value.PriceReset.Count)
             {
                 if (key.Value.PriceReset[getLandData.NumberReset] * 0.9 < MainController.GameController.Money)
                 {
@@ -203,13 +203,13 @@ public class WarningController : BaseController
             if (key.Value.LandId == MainController.MapManager.CurrentLandId)
             {
                 //Speed Warning
-                var speedLevel = key.Value.LandId == 1 ? 5 : 10;
-                speedLevel *= MainController.GameController.GameSpeed * MainController.GameController.GameProfit;
+                var timePrepare = key.Value.LandId == 1 ? 5 : 10;
+                timePrepare *= MainController.GameController.GameSpeed * MainController.GameController.GameProfit;
                 var priceBuyAntNext = MainController.AntUpgradeManager.GetPriceBuy(key.Value.AntId);
                 if (MainController.AntUpgradeManager.CheckLastTimeBuyAntByWatchAd(key.Value.AntId) && priceBuyAntNext > MainController.GameController.Money
                     && priceBuyAntNext * 0 < MainController.GameController.Money)
                 {
-                    var earningChanged = MainController.AntUpgradeManager.CalculateEarningGamePerSecond(false) * speedLevel;
+                    var earningChanged = MainController.AntUpgradeManager.CalculateEarningGamePerSecond(false) * timePrepare;
 
                     if (earningChanged + MainController.GameController.Money < priceBuyAntNext)
                     {
