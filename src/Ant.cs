@@ -401,8 +401,7 @@ public class Ant : BaseController
 
     private double GetCurrenEarning()
     {
-        double value = MainController.AntUpgradeManager.GetEarningValueCurent(AntId);
-        return value;
+        return MainController.AntUpgradeManager.GetEarningValueCurent(AntId);
     }
 
     public void EffReceiveMoneyFromAnt(double money, Vector3 pos)

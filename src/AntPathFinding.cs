@@ -36,14 +36,14 @@ public class AntPathFinding : MonoBehaviour
         _seeker = GetComponent<Seeker>();
 
         _targetPoint = Vector3.zero;
-        _endPoint = (Vector3) MathHelper.RandomPositionOnCircle(6f);
+        _endPoint = MathHelper.RandomPositionOnCircle(6f);
 
         _foodMask = LayerMask.GetMask("Food");
     }
 
     private void Start()
     {
-        m_Transform.position = (Vector3) MathHelper.RandomPositionOnDisc(6f, 1f);
+        m_Transform.position = MathHelper.RandomPositionOnDisc(6f, 1f);
 
         m_PosBuffer = m_Transform.position;
         m_MovingBuffer = Vector3.forward * _ai.speed;

@@ -76,8 +76,6 @@ public class GameController : BaseController
 
     private void StartGame()
     {
-        LandEntity.Param FirstLand = DataManager.Instance.GetLandParam(0);
-
         MainController.MapManager.InitLand();
         AddMoney(0f);
         LoadData();

@@ -157,7 +157,7 @@ public class GameUIController : BaseController
 
         MoneyText.transform.localScale = Vector3.one;
         
-        m_Tween = MoneyText.transform.DOPunchScale(new Vector3(0.5f, 0.5f, 1f), 0.15f, 5, 0.1f).OnComplete(ResetMoneyText);;
+        m_Tween = MoneyText.transform.DOPunchScale(new Vector3(0.5f, 0.5f, 1f), 0.15f, 5, 0.1f).OnComplete(ResetMoneyText);
     }
 
     private void ResetMoneyText()

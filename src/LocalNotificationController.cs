@@ -82,8 +82,7 @@ public class LocalNotificationController : BaseController
 
     public void ScheduleLocalNotification(string title, string content, DateTime notificationDateTime)
     {
-        NotificationIcon notificationIcon = NotificationIcon.Star;
-        NotificationManager.SendWithAppIcon((notificationDateTime - System.DateTime.Now), title, content, new Color(0, 0.6f, 1), notificationIcon);
+        NotificationManager.SendWithAppIcon((notificationDateTime - System.DateTime.Now), title, content, new Color(0, 0.6f, 1), NotificationIcon.Star);
     }
 
     public void CancelAllNotification()

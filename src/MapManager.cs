@@ -215,8 +215,7 @@ public class MapManager : BaseController
 
     int GetStateFood()
     {
-        int state = 0;
-        state = 5 - Mathf.CeilToInt((float)CurrentLandData.CurrentFoodCapacityRemain / ((float)CurrentLandData.CurrentFoodCapacity / 5.0f));
+        int state = 5 - Mathf.CeilToInt((float)CurrentLandData.CurrentFoodCapacityRemain / ((float)CurrentLandData.CurrentFoodCapacity / 5.0f));
         state = state > 0 ? state : 0;
         state = state > 4 ? 4 : state;
         return state;
@@ -489,8 +488,7 @@ public class MapManager : BaseController
     #region Money
     public double MoneyRewardBase()
     {
-        var profitbase = MainController.AntUpgradeManager.CalculateEarningGamePerSecond(true) * 4f + (float)DataManager.Instance.GetLevelParam(MainController.LevelManager.CurrentLevel).LevelupReward / 4f;
-        return profitbase;
+        return MainController.AntUpgradeManager.CalculateEarningGamePerSecond(true) * 4f + (float)DataManager.Instance.GetLevelParam(MainController.LevelManager.CurrentLevel).LevelupReward / 4f;
     }
 
     public double MoneyRewardDouble()
@@ -502,7 +500,7 @@ public class MapManager : BaseController
     #region Food
     public double GetTapForFood()
     {
-        double tapMoney = GetCurrentMapProfit() * Mathf.Pow(2, 3f / (MainController.LevelManager.CurrentLevel + 2)) / 30; ;
+        double tapMoney = GetCurrentMapProfit() * Mathf.Pow(2, 3f / (MainController.LevelManager.CurrentLevel + 2)) / 30;
         tapMoney *= 1f + MainController.NestUpgradeManager.GetTapProfitCurrentLand();
         return tapMoney;
     }

@@ -76,7 +76,6 @@ public class PopupAnt : BasePopup
             var antItem = child.GetComponent<AntItem>();
             if (antItem!=null)
             {
-                var temp = antItem.MyAnt;
                 antItem.UpdateInfo();
             }
         }
